@@ -1096,7 +1096,7 @@ namespace S2d05 {
                             d1[jj] = q[elemData[ii].lix[jj]];
                         }
                     }
-                    Class2.bliso(0.0f, 0.0f, elemData[ii].xx, elemData[ii].yy, ref sp, ref v);
+                    FemRoutines.bliso(0.0f, 0.0f, elemData[ii].xx, elemData[ii].yy, ref sp, ref v);
                     Class1.dmulv1(v, d1, s_strainxyz, 3, 16);
                     c = 100.0d * s_strainxyz[3];
                 }

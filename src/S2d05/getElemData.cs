@@ -299,14 +299,14 @@ for(int intg = 1; intg <= ngauss; intg++){       /* do for each gauss point */
   	es = xi2[intg];     /*initialize  gausspoints and weights */
   	et = yi2[intg];
   	wi = w2[intg];
-		Class2.bqiso(es,et,xx,yy,ref det,ref b);    
+		FemRoutines.bqiso(es,et,xx,yy,ref det,ref b);    
   	
 		}			     /* end if_9 */
   else if(ngauss == 4) { /* four gauss points for for axisymmetric and 2-d element */ 
   	es = xi1[intg];  /* initialize gausspoints and weights */
   	et = yi1[intg];
   	wi = w1[intg];
-			Class2.bliso(es,et,xx,yy,ref det,ref b);    
+			FemRoutines.bliso(es,et,xx,yy,ref det,ref b);    
 	  	
 				}   /* end else if_4 */
 
@@ -314,7 +314,7 @@ for(int intg = 1; intg <= ngauss; intg++){       /* do for each gauss point */
   	es = xi3[intg];     /*initialize  gausspoints and weights */
   	et = yi3[intg];
   	wi = w3[intg];
-			Class2.bqtri(es,et,xx,yy,ref det,ref b);    
+			FemRoutines.bqtri(es,et,xx,yy,ref det,ref b);    
 		}    /* end else if_7 */
  
   wj = 1.0;
@@ -340,9 +340,9 @@ for(int intg = 1; intg <= ngauss; intg++){       /* do for each gauss point */
 		}
 		 if(igacc == 0)      /* add gravity loading terms */
 		    {
-		if(ngauss == 9) Class2.dload8(es,et,unitw,wi,wj,ref det,ref pelem0);
-		if(ngauss == 4) Class2.dload4(es,et,unitw,wi,wj,ref det,ref pelem0);
-		if(ngauss == 7) Class2.dload6(es,et,unitw,wi,wj,ref det,ref pelem0);
+		if(ngauss == 9) FemRoutines.dload8(es,et,unitw,wi,wj,ref det,ref pelem0);
+		if(ngauss == 4) FemRoutines.dload4(es,et,unitw,wi,wj,ref det,ref pelem0);
+		if(ngauss == 7) FemRoutines.dload6(es,et,unitw,wi,wj,ref det,ref pelem0);
 		  }
 		}          /* do for each integration point */ 
 		 
@@ -361,7 +361,7 @@ for(int i = 0; i <= 4; i++){
   double dnom = 0.0;
   double yld  = 0.0;
 
-  Class2.d2strn(gmod,bmod,d);
+  FemRoutines.d2strn(gmod,bmod,d);
 
   // Group 3 materials, a zero ichang and an elastic Gauss point all keep the purely elastic
   // matrix.
@@ -370,10 +370,10 @@ for(int i = 0; i <= 4; i++){
   if(iyield == 0) return;   
 
 /* compute the flow vector */
-  Class2.flvect(2,imodel,sige,frict,ref flowa,ref yld);
+  FemRoutines.flvect(2,imodel,sige,frict,ref flowa,ref yld);
 
 /* computes the denominator and modified flow vector*/
-  Class2.flowpl(gmod,emu,hards,ref dnom,flowa,dvect);
+  FemRoutines.flowpl(gmod,emu,hards,ref dnom,flowa,dvect);
  
 
 // A zero denominator is only reported; the division that follows still runs.
@@ -600,7 +600,7 @@ private void  estress(int niter,int ichang,int iopt,int nngaus,double[,] b,doubl
     dsige[i]=0.0;
     }   
 
-  Class2.d2strn(gmod,bmod,d);
+  FemRoutines.d2strn(gmod,bmod,d);
  
 /*compute stress increment, and total stress */
 dsige[1] = d[1,1]*deps[1] + d[1,2]*deps[2];
@@ -609,7 +609,7 @@ dsige[3] = d[3,3]*deps[3];
 // The out-of-plane stress increment is emu times the sum of the two in-plane increments.
 dsige[4] = emu*(dsige[1] + dsige[2]);
 // For element types 2 and 7 the increment is rotated by sigrot before use.
-if(ietype == 2 || ietype == 7) Class2.sigrot(-1.0,0.0,ref dsige);
+if(ietype == 2 || ietype == 7) FemRoutines.sigrot(-1.0,0.0,ref dsige);
 
   if(imtypg != 3 && ichang != 0)
   {  
@@ -617,7 +617,7 @@ if(ietype == 2 || ietype == 7) Class2.sigrot(-1.0,0.0,ref dsige);
    // added.
    if(iopt == 1 ) {
     for(int ii = 1;ii <= nsiz;ii++) sige[ii] = sig[nngaus,ii];
-  	Class2.rfact2(imodel,emu,pa, frict,uniyld,sige);
+  	FemRoutines.rfact2(imodel,emu,pa, frict,uniyld,sige);
     for(int ii = 1;ii <= nsiz;ii++) sig[nngaus,ii] = sige[ii];
   	return;
   	} /* end ropt if */
@@ -626,12 +626,12 @@ if(ietype == 2 || ietype == 7) Class2.sigrot(-1.0,0.0,ref dsige);
  if(uniyld <= 0.0) uniyld = pa/10000.0;      /*dle can be zero*/
  
  		  for(int i = 1; i <= nsiz; i++)sige[i] = sig[nngaus,i];
-  Class2.flvect(1,imodel,sige,frict,ref flowa,ref dum); 
+  FemRoutines.flvect(1,imodel,sige,frict,ref flowa,ref dum); 
 
   sigma = (sige[1] + sige[2] +sige[4])/3.0;
 
-  facN = uniyld - Class2.yld_mcd(imodel,frict,sigma);            /* f_N */
-  double dppyld = dum - Class2.yld_mcd(imodel,frict,sigma);
+  facN = uniyld - FemRoutines.yld_mcd(imodel,frict,sigma);            /* f_N */
+  double dppyld = dum - FemRoutines.yld_mcd(imodel,frict,sigma);
 
   // yldmax tracks the largest f_N reached at each Gauss point; the test below compares against it.
   if(yldmax[nngaus] < facN)yldmax[nngaus]=facN;
@@ -641,11 +641,11 @@ if(ietype == 2 || ietype == 7) Class2.sigrot(-1.0,0.0,ref dsige);
                  desig[i] = dsige[i];
                 }
 
- Class2.flvect(1,imodel,sige,frict,ref flowa,ref dum);
+ FemRoutines.flvect(1,imodel,sige,frict,ref flowa,ref dum);
  sigma = (sige[1] + sige[2] +sige[4])/3.0;
 
- double facNp = uniyld - Class2.yld_mcd(imodel,frict,sigma);          /* f_N+1 */
- double dppN1 = dum - Class2.yld_mcd(imodel,frict,sigma);             /* F(p_N+1,D) */
+ double facNp = uniyld - FemRoutines.yld_mcd(imodel,frict,sigma);          /* f_N+1 */
+ double dppN1 = dum - FemRoutines.yld_mcd(imodel,frict,sigma);             /* F(p_N+1,D) */
 
  // Stays on the elastic-plastic return without sub-stepping unless the new state exceeds all three
  // bounds.
@@ -672,9 +672,9 @@ if(ietype == 2 || ietype == 7) Class2.sigrot(-1.0,0.0,ref dsige);
      dsige[ii] = ppp * desig[ii] / equa;
  }
   for(int jj = 1; jj <= niter1; jj++){     /* sets up an iter loop  10 is somewhat arbitrary*/
-  Class2.flvect(2,imodel,sige,frict,ref flowa,ref dum);
+  FemRoutines.flvect(2,imodel,sige,frict,ref flowa,ref dum);
 
-  Class2.flowpl(gmod,emu,hards,ref dnom,flowa,dvect);
+  FemRoutines.flowpl(gmod,emu,hards,ref dnom,flowa,dvect);
 
   double dpdq = 0.0;
   for(int ii = 1; ii <= nsiz; ii++)   dpdq = dpdq + flowa[ii]*dsige[ii];
@@ -693,7 +693,7 @@ if(ietype == 2 || ietype == 7) Class2.sigrot(-1.0,0.0,ref dsige);
 // next stiffness.
 G902:    nyld[nngaus] = iyild;    /*index set in dmatrx*/
 /* factor down to yield surface */
-  Class2.rfact2(imodel,emu,pa,frict,uniyld,sige);
+  FemRoutines.rfact2(imodel,emu,pa,frict,uniyld,sige);
 } else {
 	for (int i = 1; i <= nsiz; i++)	{                        /*  this is an elastic solution */
  		sige[i] = sig[nngaus,i] +  dsige[i];
@@ -718,7 +718,7 @@ private void forc1d(int iel,int nngaus,ref double[,] sig)
 	    sige[1] = 0.0;
 	    sige[2] = 0.0;
 	    sige[3] = 0.0;
-	    Class2.trussg(iel,xx,yy,ref tr1,ref ddl);
+	    FemRoutines.trussg(iel,xx,yy,ref tr1,ref ddl);
      Class1.dmulv1(tr1,pelem1,p17,nsize,nsize);
      // Axial stress from the change in axial displacement over the length ddl, using the local
      // nodes 2 and 4 after transformation.
@@ -730,7 +730,7 @@ private void forc1d(int iel,int nngaus,ref double[,] sig)
 
 if(ietype != 9) Console.WriteLine ("  1-d beam element type may be wrong in elem{0}",iel);
 
- 	Class2.beam1g(1, xx, yy, ref ddl, ref tr2);
+ 	FemRoutines.beam1g(1, xx, yy, ref ddl, ref tr2);
  	for(int j = 1; j<= 6; j++)  
   			{
   			p7[j] = 0.0;
@@ -767,7 +767,7 @@ private  void  beam1d(int iel, ref int nngaus,ref double[,] s)
 			truss(iel,s);
   		   return;
 				}
-Class2.beam1g(1, xx, yy, ref area1, ref tr2);   /* transformation stiffness then back*/
+FemRoutines.beam1g(1, xx, yy, ref area1, ref tr2);   /* transformation stiffness then back*/
   		double bulkm1 = bulkm;
   		double sgmax1 = sgmax;
 
@@ -808,7 +808,7 @@ Class2.beam1g(1, xx, yy, ref area1, ref tr2);   /* transformation stiffness then
 
   for(int i = 1;i <= 6;i++)for(int j = 1;j <= 6;j++)s[i,j] = s0[i,j];
 
-  if(igacc == 0) Class2.dload1(unitw,area,area1,rba,ref pelem0);
+  if(igacc == 0) FemRoutines.dload1(unitw,area,area1,rba,ref pelem0);
 
 }    /* beam1d */
 
@@ -818,7 +818,7 @@ private void truss(int iel,double[,] s)
 {
 /*  Strain is  B.transpose(u),  where  u  is  T*pelem1 */
 		zeroStatic();
- Class2.trussg(iel,xx,yy,ref tr1,ref ddl);  /*element direction cosine matrix*/
+ FemRoutines.trussg(iel,xx,yy,ref tr1,ref ddl);  /*element direction cosine matrix*/
 
  	// Axial stiffness EA/L acts only between local variables 2 and 4.
  	s[2,2] = bulkm/ddl;
@@ -849,7 +849,7 @@ for(int i = 1; i <= ngauss; i++) {     /*do loop for each gauss point  */
   			es = xi1[i];  /* initialize gausspoints and weights */
   			et = yi1[i];
   			wi = w1[i];
-			Class2.bliso(es,et,xx,yy,ref det,ref b);
+			FemRoutines.bliso(es,et,xx,yy,ref det,ref b);
   	
 				}    /*end ngauss = 4*/
 
@@ -857,14 +857,14 @@ for(int i = 1; i <= ngauss; i++) {     /*do loop for each gauss point  */
   			es = xi2[i];     /*initialize  gausspoints and weights */
   			et = yi2[i];
   			wi = w2[i];
-			Class2.bqiso(es,et,xx,yy,ref det,ref b);   	
+			FemRoutines.bqiso(es,et,xx,yy,ref det,ref b);   	
  		}			     /* end if_9 */
 
   if(ngauss == 7)  {       /*seven gauss points for triangle plstrn & axisym */
   			es = xi3[i];     /*initialize  gausspoints and weights */
   			et = yi3[i];
   			wi = w3[i];
-			Class2.bqtri(es,et,xx,yy,ref det,ref b);
+			FemRoutines.bqtri(es,et,xx,yy,ref det,ref b);
 		}    /* end else if_7 */
 
 
@@ -910,7 +910,7 @@ for(int i = 1; i <= ngauss; i++) {     /*do loop for each gauss point  */
        /* 1-d element load vector */
        if(ietype == 9) {
       
-        Class2.beam1g(2, xx, yy, ref ddl, ref tr2);
+        FemRoutines.beam1g(2, xx, yy, ref ddl, ref tr2);
         double pap = pp[iel]*area*ddl;
         p7[1] = sig[nngaus,3];
         // Equilibrium end moments of a beam with end shear sig 3 and moment gradient from sig 1.
@@ -930,7 +930,7 @@ for(int i = 1; i <= ngauss; i++) {     /*do loop for each gauss point  */
   			pele[6] = pele[6] - pap;
  		}      /* end ietype = 9*/
  		else if(ietype == 19 || ietype == 20) {      /*  one gauss point for  truss element */
-       			Class2.trussg(iel,xx,yy,ref tr1,ref ddl);
+       			FemRoutines.trussg(iel,xx,yy,ref tr1,ref ddl);
        			double dum1 = tr1[1,1];
        			double dum2 = tr1[1,2];
        			pele[1] = dum2*sig[nngaus,2];

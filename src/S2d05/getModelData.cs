@@ -300,7 +300,7 @@ namespace S2d05 {
 
 			// need define elements may have stress
 			int m = netype[k];
-			Class2.gaussp(2, m, ref ngauss);
+			FemRoutines.gaussp(2, m, ref ngauss);
 			// we assume even initial stresses/yield functions
 			nngaus = nngaus+ngauss;
 			if(nngaus>maxsig) {
@@ -410,11 +410,11 @@ namespace S2d05 {
 			}
 			for(ushort i=1; i<=j1-1; i=(ushort) (i+1)){
 				j2 = netype[ielexc[i]];
-				Class2.gaussp(2, j2, ref ngauss);
+				FemRoutines.gaussp(2, j2, ref ngauss);
 				nngaus = nngaus + ngauss;
 			}
 			j2 = netype[n];
-			Class2.gaussp(2, j2, ref ngauss);
+			FemRoutines.gaussp(2, j2, ref ngauss);
 			double sumx = 0, sumy = 0, sumxy = 0;
 			// Each line gives four stress components in fields 1 to 4 and sigm in field 5. Field 0
 			// is not used. sigav keeps the mean of sig-x and sig-y over the element's Gauss

@@ -301,17 +301,17 @@ namespace VERDSAT_D2D
             }
 
             d2d_static.mucntr(iel, pa, ref gmod, ref bmod, gkmin, emuk);
-            ElementMatrices.d2strn(gmod, bmod, d);
+            FemRoutines.d2strn(gmod, bmod, d);
 
             dens = unitw / gacce;
             for (ij = 1; ij <= ngauss; ij++)
             {
                 es = xi1[ij]; et = yi1[ij]; wi = w1[ij];
-                ElementMatrices.bliso(es, et, xx, yy, ref det, ref b);
+                FemRoutines.bliso(es, et, xx, yy, ref det, ref b);
                 // GAUSSIAN QUADRATURE
                 wj = 1.0;
-                MatrixOps.dmult0(b, d, c, 3, 8, 3);
-                MatrixOps.dmult1(c, b, st, 8, 3, 8);
+                Class1.dmult0(b, d, c, 3, 8, 3);
+                Class1.dmult1(c, b, st, 8, 3, 8);
                 for (int i = 1; i <= 8; i++) // 55
                 {
                     for (int j = 1; j <= 8; j++) // 55
@@ -449,7 +449,7 @@ namespace VERDSAT_D2D
             sig0_0 = taut;
             // Nothing below runs until ppr exceeds the threshold in emat column 19 and a reversal
             // or earlier activation is seen.
-            if (ppr[iel] <= this.emat[imtype, 19] || !step2) return;
+            if (ppr[iel] <= getdata.emat[imtype, 19] || !step2) return;
             
             if (left1 || strn0_0 < 1)
             {
@@ -499,7 +499,7 @@ namespace VERDSAT_D2D
                 g_h = gmax0 / 100.0 * (10.0 + ru0 * (-7.50) );
             }
             taumax = Math.Max(taumax, tau_f);
-            if (Math.Abs(strn0) * 100.0 > this.emat[imtype, 20] || ppr[iel] > 0.95)
+            if (Math.Abs(strn0) * 100.0 > getdata.emat[imtype, 20] || ppr[iel] > 0.95)
             {
                 // dsu_liq is set only once. After it reaches pa/10000 or more, this block is
                 // skipped on later calls.
@@ -586,8 +586,8 @@ namespace VERDSAT_D2D
             if (imtypg == 5 || k != 5) return;
             gamold = strn1_15; // gamold
             es = xi1[0]; et = yi1[0];
-            ElementMatrices.bliso(es, et, xx, yy, ref det, ref b);
-            MatrixOps.dmulv1(b, pelem0, eps, 3, 8);
+            FemRoutines.bliso(es, et, xx, yy, ref det, ref b);
+            Class1.dmulv1(b, pelem0, eps, 3, 8);
             gamnew = eps[3];
             strn1_15 = eps[3];
         }//eStrain0
@@ -602,8 +602,8 @@ namespace VERDSAT_D2D
             if (imtypg == 5 || k == 5) return;
             es = xi1[k];
             et = yi1[k];
-            ElementMatrices.bliso(es, et, xx, yy, ref det, ref b);
-            MatrixOps.dmulv1(b, pelem0, epsg, 3, 8);
+            FemRoutines.bliso(es, et, xx, yy, ref det, ref b);
+            Class1.dmulv1(b, pelem0, epsg, 3, 8);
             for (int i = 1; i <= nj; i++)
             {
                 int j = (k - 1) * nj + i;
@@ -618,7 +618,7 @@ namespace VERDSAT_D2D
             double p;
             if (ietype == 19 || ietype == 20)
             {
-                ElementMatrices.trussg(iel, xx, yy, ref tr1, ref ddl);
+                FemRoutines.trussg(iel, xx, yy, ref tr1, ref ddl);
                 double d1 = tr1[2, 1] * pelem0[1] + tr1[2, 2] * pelem0[2] + tr1[2, 3] * pelem0[3] + tr1[2, 4] * pelem0[4];
                 double d4 = tr1[4, 1] * pelem0[1] + tr1[4, 2] * pelem0[2] + tr1[4, 3] * pelem0[3] + tr1[4, 4] * pelem0[4];
                 // Axial force is EA times the elongation along the member axis (rows 2 and 4 of
@@ -629,7 +629,7 @@ namespace VERDSAT_D2D
             }
             if (ietype != 9)
                 fwout.WriteLine(" 1-d beam element type wrong, elem {0}", iel);
-            ElementMatrices.beam1g(1, xx, yy, ref ddl, ref tr2);
+            FemRoutines.beam1g(1, xx, yy, ref ddl, ref tr2);
             for (int j1 = 1; j1 <= 6; j1++)
             {
                 p7[j1] = 0.0;
@@ -652,7 +652,7 @@ namespace VERDSAT_D2D
         {
             double sux;
             int j = (k - 1) * nj;
-            ElementMatrices.d2strn(gsec, bsec, d);   //hyperbolic model
+            FemRoutines.d2strn(gsec, bsec, d);   //hyperbolic model
             for (int i = 1; i <= nj; i++)
             {
                 int nz = j + i;
@@ -771,7 +771,7 @@ namespace VERDSAT_D2D
                 truss(iel);
                 return;
             }
-            ElementMatrices.beam1g(1, xx, yy, ref ddl, ref tr2);
+            FemRoutines.beam1g(1, xx, yy, ref ddl, ref tr2);
             // A zero length would divide by zero, so s is left zeroed.
             if (ddl == 0.0) return;
             double xmlq = sgmax / ddl / ddl / ddl;
@@ -796,8 +796,8 @@ namespace VERDSAT_D2D
             s0[3, 6] = -bulkm / ddl; //primary
             s0[6, 3] = -bulkm / ddl; //primary
 
-            MatrixOps.dmult0(tr2, s0, s1, 6, 6, 6);
-            MatrixOps.dmult1(s1, tr2, s0, 6, 6, 6);
+            Class1.dmult0(tr2, s0, s1, 6, 6, 6);
+            Class1.dmult1(s1, tr2, s0, 6, 6, 6);
 
             for (int i = 1; i <= 6; i++)
                 for (int j = 1; j <= 6; j++)
@@ -822,15 +822,15 @@ namespace VERDSAT_D2D
         void truss(int iel)
         {
             zeroStatic();
-            ElementMatrices.trussg(iel, xx, yy, ref tr1, ref ddl);
+            FemRoutines.trussg(iel, xx, yy, ref tr1, ref ddl);
             // Axial stiffness EA/L between DOFs 2 and 4 in local axes, then rotated by tr1. ddl is
             // not checked for zero here.
             s[2, 2] = bulkm / ddl;
             s[4, 4] = bulkm / ddl;
             s[2, 4] = -s[2, 2];
             s[4, 2] = -s[4, 4];  // adding more nonzeros !!  
-            MatrixOps.dmult0(tr1, s, st, 6, 6, 6);
-            MatrixOps.dmult1(st, tr1, s, 6, 6, 6);
+            Class1.dmult0(tr1, s, st, 6, 6, 6);
+            Class1.dmult1(st, tr1, s, 6, 6, 6);
             double dens = unitw * area * ddl / gacce;
             pelem0[1] = 0.5 * dens;
             pelem0[3] = 0.5 * dens;
@@ -951,7 +951,7 @@ namespace VERDSAT_D2D
                 for (int k = 1; k <= ngauss; k++)
                 {
                     es = xi1[k]; et = yi1[k]; wi = w1[k];
-                    ElementMatrices.bliso(es, et, xx, yy, ref det, ref b);
+                    FemRoutines.bliso(es, et, xx, yy, ref det, ref b);
                     wj = 1.0;
                     for (int l2 = 1; l2 <= ndims; l2++)
                     {
@@ -965,7 +965,7 @@ namespace VERDSAT_D2D
             }
             if (ietype == 9) //beam element
             {
-                ElementMatrices.beam1g(2, xx, yy, ref ddl, ref tr2);  //ddl is L (length) in common eload0
+                FemRoutines.beam1g(2, xx, yy, ref ddl, ref tr2);  //ddl is L (length) in common eload0
                 //dimension p7(6)
                 double p = 0; // t4=t2; t5=t3
                 p7[1] = sig1[iel, 3]; // if imtypg=5 then  ib=3 and ie=3
@@ -985,7 +985,7 @@ namespace VERDSAT_D2D
             }
             else if (ietype == 19)  //truss element
             {
-                ElementMatrices.trussg(iel, xx, yy, ref tr1, ref ddl);
+                FemRoutines.trussg(iel, xx, yy, ref tr1, ref ddl);
                 pele[1] = tr1[1, 2] * sig1[iel, 2];
                 pele[2] = -tr1[1, 1] * sig1[iel, 2];
                 pele[3] = -tr1[1, 2] * sig1[iel, 2];
@@ -1020,14 +1020,14 @@ namespace VERDSAT_D2D
                 double smod1 = sgmax * Math.Sqrt(rud);
                 // The bulk modulus is taken as 8/3 of the shear modulus.
                 double bmod1 = 2.6667 * smod1;
-                ElementMatrices.d2strn(smod1, bmod1, d);
+                FemRoutines.d2strn(smod1, bmod1, d);
                 sigpg[1] = d[1, 1] * eps[1] + d[1, 2] * eps[2]; sigpg[2] = d[2, 1] * eps[1] + d[2, 2] * eps[2]; sigpg[3] = 0.0;
 
                 for (int ij = 1; ij <= ngauss; ij++)
                 {
                     es = xi1[ij]; et = yi1[ij]; wi = w1[ij];
                     // GAUSSIAN QUADRATURE
-                    ElementMatrices.bliso(es, et, xx, yy, ref det, ref b);
+                    FemRoutines.bliso(es, et, xx, yy, ref det, ref b);
                     wj = 1.0;
                     for (int j1 = 1; j1 <= ndims; j1++)
                     {
@@ -1036,8 +1036,8 @@ namespace VERDSAT_D2D
                             pele[j1] = pele[j1] + b[k1, j1] * sigpg[k1] * det * wi * wj;
                         }
                     }
-                    MatrixOps.dmult0(b, d, c, 3, 8, 3);
-                    MatrixOps.dmult1(c, b, st, 8, 3, 8);
+                    Class1.dmult0(b, d, c, 3, 8, 3);
+                    Class1.dmult1(c, b, st, 8, 3, 8);
                     for (int j1 = 1; j1 <= 8; j1++) //original loop
                         for (int k1 = 1; k1 <= 8; k1++)
                             s[j1, k1] = s[j1, k1] + wi * wj * st[j1, k1] * det;
@@ -1077,7 +1077,7 @@ namespace VERDSAT_D2D
             for (int k = 1; k <= ngauss; k++)
             {
                 es = xi1[k]; et = yi1[k]; wi = w1[k];
-                ElementMatrices.bliso(es, et, xx, yy, ref det, ref b);
+                FemRoutines.bliso(es, et, xx, yy, ref det, ref b);
                 wj = 1.0;
                 int j1 = 1;
                 int l1 = (k - 1) * nj + j1;

@@ -1,4 +1,3 @@
-using Dynamic_d2d;
 using System;
 using System.IO;
 

@@ -1,0 +1,45 @@
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    public class StaticEngineTests
+    {
+        // Two 1 x 1 elastic elements stacked in a column, base fixed, sides on rollers,
+        // 100 per unit width pressed down on top (50 on each top node). K = G = 10 pa.
+        internal const string Column =
+            "column\n1,9.81,10,100,0\n6,2,4,0\n10,0.01,0\n" +
+            "NMAT=,1\n1,3\n10,10,20,0,0,0\n0,0,0,0,0,0\n" +
+            "NLOD=,2\n1,0.00,0.00\n5,0.0000,0.0000,-50.0000\n6,0.0000,0.0000,-50.0000\n" +
+            "SOLVE,*** RUN 1\nEND,****\n" +
+            "1,2,0.00,0.00,0,0,0\n2,2,1.00,0.00,0,0,0\n3,2,0.00,1.00,0,0,1\n" +
+            "4,2,1.00,1.00,0,0,1\n5,2,0.00,2.00,0,0,1\n6,2,1.00,2.00,0,0,1\n" +
+            "1,5,1,0.00,1,2,4,3\n2,5,1,0.00,3,4,6,5\n";
+
+        [Fact]
+        public void ColumnUnderTopLoadCarriesItInEveryElement()
+        {
+            string dir = TestFiles.NewFolder();
+            string sta = Path.Combine(dir, "column.sta");
+            File.WriteAllText(sta, Column);
+
+            new S2d05.S2d05(sta, true);
+
+            string radix = Path.Combine(dir, "column.");
+            foreach (string ext in new[] { "out", "dis", "sig", "oug", "pr4" })
+                Assert.True(File.Exists(radix + ext), ext);
+            // Equilibrium: sig-y = -100 in both elements; with rollers on the sides
+            // sig-x = sig-y (3K - 2G) / (3K + 4G) = -100 / 7.
+            for (int e = 1; e <= 2; e++)
+            {
+                double[] s = TestFiles.Row(radix + "sig", e);
+                Assert.Equal(-100.0, s[2], 1);
+                Assert.Equal(-100.0 / 7.0, s[1], 1);
+            }
+            // Top settlement: two layers of strain 100 / M, M = (3K + 4G) / 3 = 7000 / 3.
+            double[] top = TestFiles.Row(radix + "dis", 6);
+            Assert.Equal(-2 * 100.0 * 3.0 / 7000.0, top[2], 3);
+            Assert.Equal(0.0, top[1], 4);
+        }
+    }
+}
