@@ -28,7 +28,7 @@ namespace Tests
             return radix;
         }
 
-        static double[][] History(string radix)
+        internal static double[][] History(string radix)
         {
             string[] lines = File.ReadAllLines(radix + "csv");
             int first = System.Array.FindIndex(lines, l => l.Trim() == "1,2,3") + 1;

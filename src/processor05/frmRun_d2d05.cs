@@ -588,6 +588,70 @@ namespace processor05 {
             d2dThread[1].Start();
         }
 
+        void d2dThreadFunc1()
+        {
+            try
+            {
+                isBusy = true;
+                if (n_runs == 0)
+                {
+                    sf_EQ[1] = 1; sf_EQ[2] = 1;
+                    D2D[0] = new v_d2d05(file_d2d_in, file_d2d_in, file_d2d_in, sf_EQ, 0, id_svi, sv_sample, authorization, dyn_AdvOptions);
+                }
+                else
+                {
+                    string summaryFile = multiRun_csv.TrimEnd(new Char[] { 'c', 's', 'v', 'C', 'S', 'V' }) + "PSPA.csv";
+                    StreamWriter summary = new StreamWriter(new FileStream(summaryFile, FileMode.Create, FileAccess.Write));
+                    string runRadix = file_d2d_in.TrimEnd('.');
+                    int n_samples = (n_sv > 0) ? n_sv_samples : 1;
+                    try
+                    {
+                        for (int ip = 1; ip <= n_Prob; ip++)
+                            for (int j = 1; j <= n_EQ; j++)
+                            {
+                                i_runs = (ip - 1) * n_EQ + j;
+                                sf_EQ[1] = Prob[ip, 1];
+                                sf_EQ[2] = Prob[ip, 2];
+                                for (int is_ = 1; is_ <= n_samples; is_++)
+                                {
+                                    string run = i_runs.ToString();
+                                    string probability = Prob_ID[ip];
+                                    if (n_sv > 0)
+                                    {
+                                        for (int i = 1; i <= n_sv; i++) sv_sample[i] = para_sv_samples[is_, i];
+                                        run = run + "-" + is_.ToString();
+                                        probability = para_sv_samples[is_, 0].ToString();
+                                    }
+                                    D2D[0] = new v_d2d05(runRadix + "-" + run + ".", file_d2d_in, folderPath + EQ[j, 0] + ".",
+                                        sf_EQ, n_sv, id_svi, sv_sample, authorization, dyn_AdvOptions);
+
+                                    int n_PSPA = Math.Min(v_d2d05.iPSPA, max_his);
+                                    string row = run + "," + probability + "," + sf_EQ[1].ToString() + "," + sf_EQ[2].ToString() + "," + EQ[j, 0];
+                                    for (int k = 1; k <= n_PSPA; k++)
+                                    {
+                                        tPSPA[k] = v_d2d05.tPSPA[k];
+                                        rPSPA[k, 1] = v_d2d05.rPSPA[k, 1];
+                                        rPSPA[k, 2] = v_d2d05.rPSPA[k, 2];
+                                        row = row + "," + rPSPA[k, 2].ToString();
+                                    }
+                                    summary.WriteLine(row);
+                                }
+                            }
+                    }
+                    finally
+                    {
+                        summary.Close();
+                    }
+                }
+            }
+            catch
+            {
+                MessageBox.Show(v_d2d05.d2dMessage + "Check Message in File: *.OUD ", "Error in running " + appname);
+            }
+            isBusy = false;
+            Close();
+        }
+
         void d2dThreadProg1()
         {
             try
