@@ -92,6 +92,69 @@ namespace processor05
         private System.ComponentModel.Container components = null;
 
 		/// <summary>
+		/// Keeps its own copies of the arrays it is given, so each run's form holds that run's
+		/// data, and shows the values in the text boxes and grids.
+		/// </summary>
+		public frmSetupStatic(int i_run, int lstep, int lwstep, int npre, int itermx, double rsload,
+			int nl, double[,] pl, double ywt0, int nwatbl, double[,] watbl, int nlay, int[] nadd,
+			int iexc, int[,] ie2, double[] el_lay)
+		{
+			InitializeComponent();
+			this.i_run = i_run;
+			this.lstep = lstep;
+			this.lwstep = lwstep;
+			this.npre = npre;
+			this.itermx = itermx;
+			this.rsload = rsload;
+			this.nl = nl;
+			this.pl = (double[,])pl.Clone();
+			this.ywt0 = ywt0;
+			this.nwatbl = nwatbl;
+			this.watbl = (double[,])watbl.Clone();
+			this.nlay = nlay;
+			this.nadd = (int[])nadd.Clone();
+			this.iexc = iexc;
+			this.ie2 = (int[,])ie2.Clone();
+			this.el_lay = (double[])el_lay.Clone();
+			sepa = new char[] { ',' };
+
+			textLstep.Text = lstep.ToString();
+			textLwstep.Text = lwstep.ToString();
+			textNpre.Text = npre.ToString();
+			textItermx.Text = itermx.ToString();
+			textForce.Text = rsload.ToString();
+			txt_ywt0.Text = ywt0.ToString();
+			radioYes.Checked = (iexc == 1);
+			radioNo.Checked = (iexc != 1);
+
+			for (int i = 1; i <= nlay; i++)
+			{
+				row0 = new string[] { i.ToString(), el_lay[i].ToString(), nadd[i].ToString() };
+				dataGrid_layer.Rows.Add(row0);
+			}
+			for (int i = 1; i <= nl; i++)
+			{
+				row0 = new string[] { i.ToString(), pl[i, 1].ToString(), pl[i, 2].ToString(), pl[i, 3].ToString(), pl[i, 4].ToString() };
+				dataGrid_load.Rows.Add(row0);
+			}
+			if (iexc == 1)
+			{
+				for (int i = 1; i <= nlay && i < ie2.GetLength(0); i++)
+				{
+					ie2_elem = new string[Math.Min(nadd[i], ie2.GetLength(1) - 1)];
+					for (int j = 1; j <= ie2_elem.Length; j++) ie2_elem[j - 1] = ie2[i, j].ToString();
+					row0 = new string[] { i.ToString(), string.Join(sepa[0].ToString(), ie2_elem) };
+					dataGrid_exc.Rows.Add(row0);
+				}
+			}
+			for (int i = 1; i <= nwatbl; i++)
+			{
+				row0 = new string[] { i.ToString(), watbl[i, 1].ToString(), watbl[i, 2].ToString() };
+				dataGrid_water.Rows.Add(row0);
+			}
+		}
+
+		/// <summary>
 		/// Every flag is cleared on each load so a reused form instance does not carry over the
 		/// last choice.
 		/// </summary>
