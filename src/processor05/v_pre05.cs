@@ -132,12 +132,12 @@ namespace processor05
             dlg.dyn_advoption();
             dyn_AdvOptions = dlg.dyn_AdvOptions;
 
-            // With a reference count of one, the form is closed immediately after loading and
+            // With a reference count of one, the form is closed as soon as loading ends and
             // flagged as a new model, which goes through the Closing confirmation.
             if (n_ReferenceCount == 1)
             {
                 i_new = true;
-                this.Close();
+                this.BeginInvoke(new MethodInvoker(this.Close));
             }
         }
 

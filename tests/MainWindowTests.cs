@@ -1,0 +1,142 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using processor05;
+
+namespace Tests
+{
+    public class MainWindowTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static object Get(v_pre05 w, string field) => typeof(v_pre05).GetField(field, Any).GetValue(w);
+        static void Set(v_pre05 w, string field, object value) => typeof(v_pre05).GetField(field, Any).SetValue(w, value);
+        static void Call(v_pre05 w, string method, params object[] args) => typeof(v_pre05).GetMethod(method, Any).Invoke(w, args);
+
+        // A main window after its Load handler, as the program has it once the first window
+        // (which closes itself to start a new model) is gone.
+        static v_pre05 Window()
+        {
+            typeof(v_pre05).GetField("n_ReferenceCount", Any).SetValue(null, 1);
+            var w = new v_pre05();
+            Call(w, "v_pre05_Load", w, System.EventArgs.Empty);
+            return w;
+        }
+
+        static void FileOk(v_pre05 w, string dialog, string file)
+        {
+            ((FileDialog)Get(w, dialog)).FileName = file;
+            Call(w, dialog + "_FileOk", w, new CancelEventArgs());
+        }
+
+        [Fact]
+        public void StaticModelLoadsSavesAndRuns()
+        {
+            string dir = TestFiles.NewFolder();
+            File.WriteAllText(Path.Combine(dir, "column.sta"), StaticEngineTests.Column);
+            var w = Window();
+            FileOk(w, "openFileCstDyn", Path.Combine(dir, "column.sta"));
+
+            Assert.Equal(6, (int)Get(w, "nnodes"));
+            Assert.Equal(2, (int)Get(w, "ne"));
+            Assert.Equal(1, (int)Get(w, "n_run"));
+            Assert.Equal(2.0, ((double[,])Get(w, "nodes"))[5, 2]);
+            Assert.Equal(6, ((int[,])Get(w, "ico"))[2, 3]);
+
+            string saved = Path.Combine(dir, "saved.sta");
+            FileOk(w, "saveFileCstDyn", saved);
+            new S2d05.S2d05(saved, true);
+
+            double[] s = TestFiles.Row(Path.Combine(dir, "saved.sig"), 2);
+            Assert.Equal(-100.0, s[2], 1);
+            Assert.Equal(-0.0857, TestFiles.Row(Path.Combine(dir, "saved.dis"), 6)[2], 4);
+        }
+
+        [Fact]
+        public void DynamicModelLoadsSavesAndRuns()
+        {
+            string dir = TestFiles.NewFolder();
+            File.WriteAllText(Path.Combine(dir, "column.dyn"), DynamicEngineTests.Column);
+            var w = Window();
+            Set(w, "dynamic", 1);
+            FileOk(w, "openFileCstDyn", Path.Combine(dir, "column.dyn"));
+
+            Assert.Equal(6, (int)Get(w, "nnodes"));
+            Assert.Equal(2, (int)Get(w, "nbf"));
+            Assert.Equal(2, (int)Get(w, "nnpout"));
+            Assert.Equal(3, ((int[])Get(w, "mgroup"))[1]);
+
+            string radix = Path.Combine(dir, "saved.");
+            FileOk(w, "saveFileCstDyn", radix + "dyn");
+            File.WriteAllText(radix + "ACX", DynamicEngineTests.Motion(0.1));
+            new VERDSAT_D2D.v_d2d05(radix, radix, radix, new float[] { 0, 1, 1 }, 0,
+                new float[1], new double[1], true, false);
+
+            double[][] h = DynamicEngineTests.History(radix);
+            Assert.Equal(8, h.Length);
+            Assert.True(System.Math.Abs(h[7][1]) > 5e-5);
+        }
+
+        [Fact]
+        public void FourClicksAnticlockwiseDrawAGridOfElements()
+        {
+            var w = Window();
+            Set(w, "drawop1", 4);
+            Set(w, "elem_1", 2);
+            Set(w, "elem_2", 1);
+            Set(w, "mat_no", 3);
+            var corners = new[] { new[] { 0.0, 0.0 }, new[] { 100.0, 0.0 }, new[] { 100.0, 50.0 }, new[] { 0.0, 50.0 } };
+            var at = new double[5, 2];
+            for (int k = 0; k < 4; k++)
+            {
+                var p = new Point();
+                v_pre05.SetPoint(ref p, corners[k][0], corners[k][1]);
+                double x = 0, y = 0;
+                v_pre05.GetXY(p, ref x, ref y);
+                at[k + 1, 0] = x; at[k + 1, 1] = y;
+                Call(w, "v_pre05_MouseDown", w, new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+            }
+
+            Assert.Equal(6, (int)Get(w, "nnodes"));
+            Assert.Equal(2, (int)Get(w, "ne"));
+            var nodes = (double[,])Get(w, "nodes");
+            // genmsh numbers the nodes column by column from corner 1: 1 is corner 1, 2 corner 4,
+            // 5 corner 2 and 6 corner 3; 3 and 4 halve the long sides
+            Assert.Equal(at[1, 0], nodes[1, 1], 6);
+            Assert.Equal(at[4, 1], nodes[2, 2], 6);
+            Assert.Equal((at[1, 0] + at[2, 0]) / 2, nodes[3, 1], 6);
+            Assert.Equal(at[3, 0], nodes[6, 1], 6);
+            Assert.Equal(at[3, 1], nodes[6, 2], 6);
+            var ico = (int[,])Get(w, "ico");
+            Assert.Equal(new[] { 4, 1, 3, 4, 2 }, new[] { ico[1, 0], ico[1, 1], ico[1, 2], ico[1, 3], ico[1, 4] });
+            Assert.Equal(new[] { 3, 5, 6, 4 }, new[] { ico[2, 1], ico[2, 2], ico[2, 3], ico[2, 4] });
+            Assert.Equal(3, ((int[])Get(w, "imat"))[2]);
+            Assert.Equal(0, (int)Get(w, "drawop1"));
+        }
+
+        [Fact]
+        public void OutputOfTheStaticEngineLoadsIntoDispAndSig()
+        {
+            string dir = TestFiles.NewFolder();
+            string sta = Path.Combine(dir, "column.sta");
+            File.WriteAllText(sta, StaticEngineTests.Column);
+            new S2d05.S2d05(sta, true);
+            var w = Window();
+
+            typeof(v_pre05).GetField("i_output", Any).SetValue(null, 1);
+            FileOk(w, "openFileOutput", Path.Combine(dir, "column.dis"));
+            typeof(v_pre05).GetField("i_output", Any).SetValue(null, 2);
+            FileOk(w, "openFileOutput", Path.Combine(dir, "column.sig"));
+
+            var disp = (double[,])Get(w, "disp");
+            var sig = (double[,])Get(w, "sig");
+            Assert.Equal(-0.0857, disp[6, 2], 4);
+            Assert.Equal(-0.0429, disp[3, 2], 4);
+            Assert.Equal(-100.0, sig[2, 2], 2);
+            Assert.Equal(-14.29, sig[1, 1], 2);
+        }
+    }
+}
