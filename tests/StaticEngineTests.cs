@@ -41,5 +41,21 @@ namespace Tests
             Assert.Equal(-2 * 100.0 * 3.0 / 7000.0, top[2], 3);
             Assert.Equal(0.0, top[1], 4);
         }
+
+        [Fact]
+        public void OwnWeightIsCarriedDownTheColumn()
+        {
+            string dir = TestFiles.NewFolder();
+            string sta = Path.Combine(dir, "weight.sta");
+            // gravity on (igacc 0) and no nodal loads: unit weight 20, two layers 1 high
+            File.WriteAllText(sta, Column.Replace("1,9.81,10,100,0", "0,9.81,10,100,0")
+                .Replace("NLOD=,2\n1,0.00,0.00\n5,0.0000,0.0000,-50.0000\n6,0.0000,0.0000,-50.0000\n", ""));
+
+            new S2d05.S2d05(sta, true);
+
+            // each element's mean vertical stress is the weight above its mid-height
+            Assert.Equal(-30.0, TestFiles.Row(Path.Combine(dir, "weight.sig"), 1)[2], 1);
+            Assert.Equal(-10.0, TestFiles.Row(Path.Combine(dir, "weight.sig"), 2)[2], 1);
+        }
     }
 }
