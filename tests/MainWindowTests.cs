@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using processor05;
@@ -10,17 +9,15 @@ namespace Tests
 {
     public class MainWindowTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-        static object Get(v_pre05 w, string field) => typeof(v_pre05).GetField(field, Any).GetValue(w);
-        static void Set(v_pre05 w, string field, object value) => typeof(v_pre05).GetField(field, Any).SetValue(w, value);
-        static void Call(v_pre05 w, string method, params object[] args) => typeof(v_pre05).GetMethod(method, Any).Invoke(w, args);
+        static object Get(v_pre05 w, string field) => Reflect.Get(w, field);
+        static void Set(v_pre05 w, string field, object value) => Reflect.Set(w, field, value);
+        static void Call(v_pre05 w, string method, params object[] args) => Reflect.Call(w, method, args);
 
         // A main window after its Load handler, as the program has it once the first window
         // (which closes itself to start a new model) is gone.
         static v_pre05 Window()
         {
-            typeof(v_pre05).GetField("n_ReferenceCount", Any).SetValue(null, 1);
+            Reflect.Set<v_pre05>(null, "n_ReferenceCount", 1);
             var w = new v_pre05();
             Call(w, "v_pre05_Load", w, System.EventArgs.Empty);
             return w;
@@ -126,9 +123,9 @@ namespace Tests
             new S2d05.S2d05(sta, true);
             var w = Window();
 
-            typeof(v_pre05).GetField("i_output", Any).SetValue(null, 1);
+            Reflect.Set<v_pre05>(null, "i_output", 1);
             FileOk(w, "openFileOutput", Path.Combine(dir, "column.dis"));
-            typeof(v_pre05).GetField("i_output", Any).SetValue(null, 2);
+            Reflect.Set<v_pre05>(null, "i_output", 2);
             FileOk(w, "openFileOutput", Path.Combine(dir, "column.sig"));
 
             var disp = (double[,])Get(w, "disp");

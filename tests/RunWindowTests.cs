@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using Xunit;
 using processor05;
 
@@ -7,16 +6,11 @@ namespace Tests
 {
     public class RunWindowTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        static void Set(frmRun_d2d o, string field, object value) => Reflect.Set(o, field, value);
 
-        static void Set(object o, string field, object value) =>
-            typeof(frmRun_d2d).GetField(field, Any).SetValue(o, value);
+        static object Get(frmRun_d2d o, string field) => Reflect.Get(o, field);
 
-        static object Get(object o, string field) =>
-            typeof(frmRun_d2d).GetField(field, Any).GetValue(o);
-
-        static void Call(object o, string method, params object[] args) =>
-            typeof(frmRun_d2d).GetMethod(method, Any).Invoke(o, args);
+        static void Call(frmRun_d2d o, string method, params object[] args) => Reflect.Call(o, method, args);
 
         // Runs behind the licence check: the test grants the authorization itself.
         static frmRun_d2d Authorized()

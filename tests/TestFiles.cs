@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Xunit;
 
@@ -26,5 +27,17 @@ namespace Tests
             string[] f = File.ReadAllLines(file)[line].Split(',');
             return Array.ConvertAll(f, s => double.Parse(s, CultureInfo.InvariantCulture));
         }
+    }
+
+    /// <summary>Private members of the program's classes, reached as the tests need them.</summary>
+    static class Reflect
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        public static object Get<T>(T o, string field) => typeof(T).GetField(field, Any).GetValue(o);
+
+        public static void Set<T>(T o, string field, object value) => typeof(T).GetField(field, Any).SetValue(o, value);
+
+        public static void Call<T>(T o, string method, params object[] args) => typeof(T).GetMethod(method, Any).Invoke(o, args);
     }
 }

@@ -116,7 +116,6 @@ namespace processor05
 			this.iexc = iexc;
 			this.ie2 = (int[,])ie2.Clone();
 			this.el_lay = (double[])el_lay.Clone();
-			sepa = new char[] { ',' };
 
 			textLstep.Text = lstep.ToString();
 			textLwstep.Text = lwstep.ToString();
@@ -143,7 +142,7 @@ namespace processor05
 				{
 					ie2_elem = new string[Math.Min(nadd[i], ie2.GetLength(1) - 1)];
 					for (int j = 1; j <= ie2_elem.Length; j++) ie2_elem[j - 1] = ie2[i, j].ToString();
-					row0 = new string[] { i.ToString(), string.Join(sepa[0].ToString(), ie2_elem) };
+					row0 = new string[] { i.ToString(), string.Join(",", ie2_elem) };
 					dataGrid_exc.Rows.Add(row0);
 				}
 			}
