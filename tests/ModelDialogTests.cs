@@ -97,7 +97,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SetupDynGivesBackSettingsAndTheLoadTable()
+        public void SetupDynGivesBackSettingsAndTheLoadTableWithoutItsBlankRow()
         {
             var pl = new double[1001, 5];
             pl[1, 1] = 6; pl[1, 2] = 1; pl[1, 4] = -20;
@@ -106,6 +106,7 @@ namespace Tests
             var f = new frmSetupDyn(false, 0, 2, 0, 0.5, 0.5, 0, 5, 5, 100, 1, npout, 0, new int[501], new double[501], 1, pl, 0, 0, new double[501, 3], 0, 0, 0, 0);
             Control<TextBox>(f, "textTime_nc").Text = "0.25";
             Control<ComboBox>(f, "comboNbf").SelectedIndex = 2;     // horizontal and vertical
+            f.table1.Rows.Add(f.table1.NewRow());                     // the grid's blank entry row
             Press(f, "buttonApply_Click");
 
             Assert.Equal(DialogResult.OK, f.DialogResult);

@@ -11,7 +11,7 @@ namespace processor05
 {
 	/// <summary>
 	/// A row per node in table1, in the order of a node line of a .sta file: number (int), nvar,
-	/// x, y (doubles), ix, ixy, iy. The user edits the rows and can delete them; on OK table1
+	/// x, y (doubles), ix, ixy, iy. The user edits x and y and can delete rows; on OK table1
 	/// holds the rows that remain.
 	/// </summary>
 	public class frmNodesList : System.Windows.Forms.Form
@@ -33,7 +33,9 @@ namespace processor05
 			table1.Columns.Add("ix", typeof(int));
 			table1.Columns.Add("ixy", typeof(int));
 			table1.Columns.Add("iy", typeof(int));
-			table1.Columns["node"].ReadOnly = true;
+			// the caller reads back only node, x and y
+			foreach (string name in new string[] { "node", "nvar", "ix", "ixy", "iy" })
+				table1.Columns[name].ReadOnly = true;
 			for (int i = 1; i <= nnodes; i++)
 				table1.Rows.Add(i, nvar[i], nodes[i, 1], nodes[i, 2], ix[i], ixy[i], iy[i]);
 			table1.AcceptChanges();
@@ -106,6 +108,12 @@ namespace processor05
 
 		private void buttonApply_Click(object sender, System.EventArgs e)
 		{
+			foreach (DataRow row in table1.Select())
+				if (row["x"] == DBNull.Value || row["y"] == DBNull.Value)
+				{
+					MessageBox.Show("Input number error.");
+					return;
+				}
 			// deleted rows leave the table here
 			table1.AcceptChanges();
 			this.DialogResult = DialogResult.OK;

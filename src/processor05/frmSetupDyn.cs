@@ -588,6 +588,14 @@ namespace processor05
 					watbl1[nwatbl1, 1] = Double.Parse(Convert.ToString(iRow.Cells[0].Value));
 					watbl1[nwatbl1, 2] = Double.Parse(Convert.ToString(iRow.Cells[1].Value));
 				}
+				// the blank entry row leaves the table; a load row with an empty cell is an input error
+				foreach (DataRow row in table1.Select())
+				{
+					int nempty = 0;
+					foreach (object cell in row.ItemArray) if (cell == DBNull.Value) nempty++;
+					if (nempty == table1.Columns.Count) row.Delete();
+					else if (nempty > 0) throw new FormatException();
+				}
 				int npre1 = Int32.Parse(textNpre.Text), nrvsub1 = Int32.Parse(textNrvsub.Text);
 				int npost1 = Int32.Parse(textNpost.Text);
 				double time_nc1 = Double.Parse(textTime_nc.Text), time_numd1 = Double.Parse(textTime_numd.Text);
