@@ -57,5 +57,19 @@ namespace Tests
             Assert.Equal(-30.0, TestFiles.Row(Path.Combine(dir, "weight.sig"), 1)[2], 1);
             Assert.Equal(-10.0, TestFiles.Row(Path.Combine(dir, "weight.sig"), 2)[2], 1);
         }
+
+        [Fact]
+        public void TooManyWaterTablePointsStopTheRunWithItsMessage()
+        {
+            string dir = TestFiles.NewFolder();
+            string sta = Path.Combine(dir, "water.sta");
+            var water = new System.Text.StringBuilder("NWAT=,101\n0\n");
+            for (int i = 1; i <= 101; i++) water.Append(i + "," + i + ",1.5\n");
+            File.WriteAllText(sta, Column.Replace("SOLVE,", water + "SOLVE,"));
+
+            new S2d05.S2d05(sta, true);
+
+            Assert.Contains("too many points for watbl", File.ReadAllText(Path.Combine(dir, "water.out")));
+        }
     }
 }

@@ -223,6 +223,8 @@ namespace S2d05 {
 
 			n_run = i;
 		}
+		// a limit check of a run block stops the run here, its message already in .out
+		if(istop>0) return;
 		// The model limits are checked only after all run blocks are read, but before any node or
 		// element is stored in the fixed-size arrays.
 		if(ne > nemax) { istop=111; fw6.WriteLine("too many element"); return;}
