@@ -40,7 +40,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MultiRunScalesEachLevelAndWritesOneSummaryRowPerRun()
+        public void MultiRunScalesEachLevelAndWritesANamedSummaryRowPerRun()
         {
             string dir = TestFiles.NewFolder();
             string radix = Path.Combine(dir, "column.");
@@ -67,10 +67,11 @@ namespace Tests
             Assert.True(System.Math.Abs(h1[7][1]) > 5e-5);
 
             string[] rows = File.ReadAllLines(Path.Combine(dir, "runs.PSPA.csv"));
-            Assert.Equal(2, rows.Length);
-            Assert.StartsWith("1,10%in50,1,1,rec1,", rows[0]);
-            Assert.StartsWith("2,2%in50,2,1,rec1,", rows[1]);
-            Assert.True(rows[1].Split(',').Length > 5);
+            Assert.Equal(3, rows.Length);
+            Assert.Equal("run,probability,sf_x,sf_y,record,DIS-X_5,DIS-X_6,DIS-X_5,DIS-X_6", rows[0]);
+            Assert.StartsWith("1,10%in50,1,1,rec1,", rows[1]);
+            Assert.StartsWith("2,2%in50,2,1,rec1,", rows[2]);
+            Assert.Equal(9, rows[2].Split(',').Length);
         }
     }
 }

@@ -604,6 +604,7 @@ namespace processor05 {
                     StreamWriter summary = new StreamWriter(new FileStream(summaryFile, FileMode.Create, FileAccess.Write));
                     string runRadix = file_d2d_in.TrimEnd('.');
                     int n_samples = (n_sv > 0) ? n_sv_samples : 1;
+                    bool firstRow = true;
                     try
                     {
                         for (int ip = 1; ip <= n_Prob; ip++)
@@ -627,13 +628,18 @@ namespace processor05 {
 
                                     int n_PSPA = Math.Min(v_d2d05.iPSPA, max_his);
                                     string row = run + "," + probability + "," + sf_EQ[1].ToString() + "," + sf_EQ[2].ToString() + "," + EQ[j, 0];
+                                    string header = "run,probability,sf_x,sf_y,record";
                                     for (int k = 1; k <= n_PSPA; k++)
                                     {
                                         tPSPA[k] = v_d2d05.tPSPA[k];
                                         rPSPA[k, 1] = v_d2d05.rPSPA[k, 1];
                                         rPSPA[k, 2] = v_d2d05.rPSPA[k, 2];
                                         row = row + "," + rPSPA[k, 2].ToString();
+                                        header = header + "," + tPSPA[k] + "_" + rPSPA[k, 1].ToString();
                                     }
+                                    // the columns are named once, after the first run has filled the names
+                                    if (firstRow) summary.WriteLine(header);
+                                    firstRow = false;
                                     summary.WriteLine(row);
                                 }
                             }
