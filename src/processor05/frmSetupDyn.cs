@@ -588,6 +588,9 @@ namespace processor05
 					watbl1[nwatbl1, 1] = Double.Parse(Convert.ToString(iRow.Cells[0].Value));
 					watbl1[nwatbl1, 2] = Double.Parse(Convert.ToString(iRow.Cells[1].Value));
 				}
+				// the row being typed reaches table1 only when its edit ends
+				dataGrid_load.EndEdit();
+				this.BindingContext[table1].EndCurrentEdit();
 				// the blank entry row leaves the table; a load row with an empty cell is an input error
 				foreach (DataRow row in table1.Select())
 				{
