@@ -97,7 +97,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SetupDynGivesBackSettingsAndTheLoadTableWithoutItsBlankRow()
+        public void SetupDynGivesBackSettingsAndTheLoadsOfItsGrid()
         {
             var pl = new double[1001, 5];
             pl[1, 1] = 6; pl[1, 2] = 1; pl[1, 4] = -20;
@@ -106,7 +106,7 @@ namespace Tests
             var f = new frmSetupDyn(false, 0, 2, 0, 0.5, 0.5, 0, 5, 5, 100, 1, npout, 0, new int[501], new double[501], 1, pl, 0, 0, new double[501, 3], 0, 0, 0, 0);
             Control<TextBox>(f, "textTime_nc").Text = "0.25";
             Control<ComboBox>(f, "comboNbf").SelectedIndex = 2;     // horizontal and vertical
-            f.table1.Rows.Add(f.table1.NewRow());                     // the grid's blank entry row
+            Control<DataGridView>(f, "dataGrid_load").Rows.Add("7", "0", "0", "-10");   // a load typed in
             Press(f, "buttonApply_Click");
 
             Assert.Equal(DialogResult.OK, f.DialogResult);
@@ -115,9 +115,11 @@ namespace Tests
             Assert.Equal(5.0, f.dlamdm);
             Assert.Equal(1, f.nnpout);
             Assert.Equal(6, f.npout[1, 1]);
-            Assert.Equal(1, f.table1.Rows.Count);
+            Assert.Equal(2, f.table1.Rows.Count);
             Assert.Equal(6, (int)f.table1.Rows[0][0]);
             Assert.Equal(-20.0, (double)f.table1.Rows[0][3]);
+            Assert.Equal(7, (int)f.table1.Rows[1][0]);
+            Assert.Equal(-10.0, (double)f.table1.Rows[1][3]);
         }
 
         [Fact]

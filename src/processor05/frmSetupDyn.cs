@@ -53,6 +53,10 @@ namespace processor05
 		private DataGridViewTextBoxColumn factor;
 		private Label lblLoad;
 		private DataGridView dataGrid_load;
+		private DataGridViewTextBoxColumn node;
+		private DataGridViewTextBoxColumn fx;
+		private DataGridViewTextBoxColumn mxy;
+		private DataGridViewTextBoxColumn fy;
 		private Label lblWater;
 		private DataGridView dataGrid_water;
 		private DataGridViewTextBoxColumn xcoor;
@@ -109,15 +113,9 @@ namespace processor05
 			for (int i = 1; i <= nwatbl; i++)
 				dataGrid_water.Rows.Add(new string[] { watbl[i, 1].ToString(), watbl[i, 2].ToString() });
 
-			table1 = new DataTable("loads");
-			table1.Columns.Add("node", typeof(int));
-			table1.Columns.Add("fx", typeof(double));
-			table1.Columns.Add("mxy", typeof(double));
-			table1.Columns.Add("fy", typeof(double));
 			for (int i = 1; i <= nl; i++)
-				table1.Rows.Add((int)pl[i, 1], pl[i, 2], pl[i, 3], pl[i, 4]);
-			table1.AcceptChanges();
-			dataGrid_load.DataSource = table1;
+				dataGrid_load.Rows.Add(new string[] { ((int)pl[i, 1]).ToString(), pl[i, 2].ToString(),
+					pl[i, 3].ToString(), pl[i, 4].ToString() });
 		}
 
 		protected override void Dispose(bool disposing)
@@ -173,6 +171,10 @@ namespace processor05
 			this.factor = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.lblLoad = new System.Windows.Forms.Label();
 			this.dataGrid_load = new System.Windows.Forms.DataGridView();
+			this.node = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.fx = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.mxy = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.fy = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.lblWater = new System.Windows.Forms.Label();
 			this.dataGrid_water = new System.Windows.Forms.DataGridView();
 			this.xcoor = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -448,10 +450,35 @@ namespace processor05
 			// dataGrid_load
 			// 
 			this.dataGrid_load.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+			this.dataGrid_load.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+			this.node,
+			this.fx,
+			this.mxy,
+			this.fy});
 			this.dataGrid_load.Location = new System.Drawing.Point(740, 36);
 			this.dataGrid_load.Name = "dataGrid_load";
 			this.dataGrid_load.Size = new System.Drawing.Size(330, 150);
 			this.dataGrid_load.TabIndex = 16;
+			// 
+			// node
+			// 
+			this.node.HeaderText = "Node";
+			this.node.Name = "node";
+			// 
+			// fx
+			// 
+			this.fx.HeaderText = "Fx";
+			this.fx.Name = "fx";
+			// 
+			// mxy
+			// 
+			this.mxy.HeaderText = "Mxy";
+			this.mxy.Name = "mxy";
+			// 
+			// fy
+			// 
+			this.fy.HeaderText = "Fy";
+			this.fy.Name = "fy";
 			// 
 			// lblWater
 			// 
@@ -588,16 +615,18 @@ namespace processor05
 					watbl1[nwatbl1, 1] = Double.Parse(Convert.ToString(iRow.Cells[0].Value));
 					watbl1[nwatbl1, 2] = Double.Parse(Convert.ToString(iRow.Cells[1].Value));
 				}
-				// the row being typed reaches table1 only when its edit ends
-				dataGrid_load.EndEdit();
-				this.BindingContext[table1].EndCurrentEdit();
-				// the blank entry row leaves the table; a load row with an empty cell is an input error
-				foreach (DataRow row in table1.Select())
+				DataTable table2 = new DataTable("loads");
+				table2.Columns.Add("node", typeof(int));
+				table2.Columns.Add("fx", typeof(double));
+				table2.Columns.Add("mxy", typeof(double));
+				table2.Columns.Add("fy", typeof(double));
+				foreach (DataGridViewRow iRow in dataGrid_load.Rows)
 				{
-					int nempty = 0;
-					foreach (object cell in row.ItemArray) if (cell == DBNull.Value) nempty++;
-					if (nempty == table1.Columns.Count) row.Delete();
-					else if (nempty > 0) throw new FormatException();
+					if (iRow.IsNewRow) continue;
+					table2.Rows.Add(Int32.Parse(Convert.ToString(iRow.Cells[0].Value)),
+						Double.Parse(Convert.ToString(iRow.Cells[1].Value)),
+						Double.Parse(Convert.ToString(iRow.Cells[2].Value)),
+						Double.Parse(Convert.ToString(iRow.Cells[3].Value)));
 				}
 				int npre1 = Int32.Parse(textNpre.Text), nrvsub1 = Int32.Parse(textNrvsub.Text);
 				int npost1 = Int32.Parse(textNpost.Text);
@@ -614,8 +643,7 @@ namespace processor05
 				nnpout = nnpout1; npout = npout1;
 				nld = nld1; nldof = nldof1; fdof = fdof1;
 				nwatbl = nwatbl1; watbl = watbl1;
-				// rows removed in the grid leave the table here
-				table1.AcceptChanges();
+				table1 = table2;
 				this.DialogResult = DialogResult.OK;
 				Close();
 			}
