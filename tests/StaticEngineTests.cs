@@ -51,11 +51,50 @@ namespace Tests
             File.WriteAllText(sta, Column.Replace("1,9.81,10,100,0", "0,9.81,10,100,0")
                 .Replace("NLOD=,2\n1,0.00,0.00\n5,0.0000,0.0000,-50.0000\n6,0.0000,0.0000,-50.0000\n", ""));
 
+            // a model read before it in the same program raised the reservoir level
+            string first = Path.Combine(dir, "reservoir.sta");
+            File.WriteAllText(first, Column.Replace("NLOD=,2\n1,0.00,0.00", "NLOD=,2\n1,1.50,0.00"));
+            new S2d05.S2d05(first, true);
             new S2d05.S2d05(sta, true);
 
             // each element's mean vertical stress is the weight above its mid-height
             Assert.Equal(-30.0, TestFiles.Row(Path.Combine(dir, "weight.sig"), 1)[2], 1);
             Assert.Equal(-10.0, TestFiles.Row(Path.Combine(dir, "weight.sig"), 2)[2], 1);
+            Assert.Contains("ywt0, lwstep, lstep used for the RUN = 0.000", File.ReadAllText(Path.Combine(dir, "weight.out")));
+        }
+
+        [Fact]
+        public void FilesThatCannotBeOpenedEndTheRunWithTheirOwnFailure()
+        {
+            // a folder in the way of one output file, or a missing initial-stress file
+            foreach (string blocked in new[] { "out", "oug", "dis", "prx" })
+            {
+                string dir = TestFiles.NewFolder();
+                string radix = Path.Combine(dir, "column.");
+                File.WriteAllText(radix + "sta", blocked == "prx" ? Column.Replace("6,2,4,0", "6,2,4,2") : Column);
+                if (blocked != "prx") Directory.CreateDirectory(radix + blocked);
+
+                var e = Record.Exception(() => new S2d05.S2d05(radix + "sta", true));
+
+                Assert.NotNull(e);
+                Assert.IsNotType<System.ArgumentNullException>(e);
+                if (blocked == "dis") Assert.Contains("Iteration", File.ReadAllText(radix + "out"));
+            }
+        }
+
+        [Fact]
+        public void ExcavationListNearItsLimitIsEchoed()
+        {
+            string dir = TestFiles.NewFolder();
+            string sta = Path.Combine(dir, "dig.sta");
+            // 5 then 495 elements: 500 in all, the last row of ten ends past the limit
+            var dig = new System.Text.StringBuilder("NLAY=,2\n5,495\nIEXC=,1\n1,2,1,2,1\n");
+            for (int r = 0; r < 50; r++) dig.Append("1,2,1,2,1,2,1,2,1,2\n");
+            File.WriteAllText(sta, Column.Replace("SOLVE,", dig + "SOLVE,"));
+
+            Record.Exception(() => new S2d05.S2d05(sta, true));
+
+            Assert.Contains("total number of elements to be excavated = 500", File.ReadAllText(Path.Combine(dir, "dig.out")));
         }
 
         [Fact]
@@ -70,6 +109,21 @@ namespace Tests
             new S2d05.S2d05(sta, true);
 
             Assert.Contains("too many points for watbl", File.ReadAllText(Path.Combine(dir, "water.out")));
+        }
+
+        [Fact]
+        public void TrescaFlowVectorIsTheGradientOfItsYieldFunction()
+        {
+            double[] sig = { 0, 100, 20, 10, 50 }, flow = new double[5], none = new double[5];
+            double f = 0, fh = 0;
+            S2d05.FemRoutines.flvect(2, 1, sig, 0, ref flow, ref f);
+            for (int i = 1; i <= 4; i++)
+            {
+                var s = (double[])sig.Clone();
+                s[i] += 1e-6;
+                S2d05.FemRoutines.flvect(1, 1, s, 0, ref none, ref fh);
+                Assert.Equal((fh - f) / 1e-6, flow[i], 3);
+            }
         }
     }
 }

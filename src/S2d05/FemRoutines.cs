@@ -656,7 +656,7 @@ namespace S2d05
 					}
 					else
 					{
-						ddx1 = 2.0 * (costha + sintha * tantha);
+						ddx1 = 2.0 * costha * (1.0 + tantha * tanth3);
 						ddx3 = sr3 * sintha / (dj2 * cos3th);
 					}
 					break;

@@ -59,7 +59,7 @@ namespace S2d05 {
 
             try {
                 fs6 = new System.IO.FileStream(data_file + "out", System.IO.FileMode.Create, System.IO.FileAccess.Write);
-            } catch { s2dMessage = " Can not write on " + data_file + "out"; }
+            } catch { s2dMessage = " Can not write on " + data_file + "out"; fr4.Close(); throw; }
 
             System.IO.StreamWriter fw6 = new System.IO.StreamWriter(fs6);
 
@@ -85,6 +85,7 @@ namespace S2d05 {
 
             fw6.WriteLine("       ");
             fw6.WriteLine("    compiled v.2023.01; 400 MB; max size of [K], variables= {0}   {1}", maxak, ixmax);
+            try {
 
             if (authorization) {
 
@@ -263,8 +264,10 @@ namespace S2d05 {
             } //label 1120
 
         endLine: ;
-            fw6.Close();
-            fr4.Close();
+            } finally {
+                fw6.Close();
+                fr4.Close();
+            }
         }
 
 #region functions
@@ -914,7 +917,7 @@ namespace S2d05 {
                     m2[i2] = getModelData.ielexc[i3 + i2];
                 }
                 if (i3 + 15 > (getModelData.ne - ne_exc)) {
-                    for (n = i3 + 15 - (getModelData.ne) + ne_exc + 1; n <= 15; n++) {
+                    for (n = getModelData.ne - ne_exc - i3 + 1; n <= 15; n++) {
                         m2[n] = 0;
                     }
                 }
@@ -991,7 +994,12 @@ namespace S2d05 {
                 fs17 = new System.IO.FileStream(filename + "dis", System.IO.FileMode.Create, System.IO.FileAccess.Write);
                 fs20 = new System.IO.FileStream(filename + "sig", System.IO.FileMode.Create, System.IO.FileAccess.Write);
                 fs19 = new System.IO.FileStream(filename + "pr4", System.IO.FileMode.Create, System.IO.FileAccess.Write);
-            } catch { s2dMessage = "Can not write on " + filename + "dis (sig) (pr4)"; }
+            } catch {
+                s2dMessage = "Can not write on " + filename + "dis (sig) (pr4)";
+                if (fs17 != null) fs17.Close();
+                if (fs20 != null) fs20.Close();
+                throw;
+            }
             System.IO.StreamWriter fw17 = new System.IO.StreamWriter(fs17);
             System.IO.StreamWriter fw19 = new System.IO.StreamWriter(fs19);
             System.IO.StreamWriter fw20 = new System.IO.StreamWriter(fs20);
@@ -1228,10 +1236,9 @@ namespace S2d05 {
              */
             n_equations++;
 
-            // On the second iteration with ichang of 0 and njudge not already 1, the step is
-            // treated as converged without measuring imbalance, so linear steps stop after one
-            // correction.
-            if (ichang == 0 && njudge != 1 && niter == 2) {
+            // On the second iteration with ichang of 0 the step is treated as converged without
+            // measuring imbalance, so linear steps stop after one correction.
+            if (ichang == 0 && niter == 2) {
                 njudge = 0;
                 return;
                 //goto 666

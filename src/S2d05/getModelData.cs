@@ -69,7 +69,7 @@ namespace S2d05 {
 		/// from zero, including the flag that makes later runs reset pore pressures.
 		/// </summary>
 		public static void zeroStaticModelData() {
-			iwat = 0;
+			iwat = 0; ywt0 = 0;
 			nl = 0; nlay = 0; nwatbl = 0; iexc = 0; lstep = 0; lwstep = 0; //  iexc indicates excavations
 			ne_exc = 0;
 			for (int i=0; i<ie2.Length; i=i+1) {
@@ -196,8 +196,10 @@ namespace S2d05 {
 		catch (Exception p) {
 			fw6.WriteLine("{0}", p);
 			fw6.Close();
+			throw;
 		}
 		StreamWriter fw7 = new StreamWriter(JK);
+		try {
 			
 		fw6.WriteLine("     total number of nodes               {0:f0}", nnodes);
 		fw6.WriteLine("     total number of elements            {0:f0}", ne);
@@ -372,7 +374,9 @@ namespace S2d05 {
 				}
 			}
 		}
-		fw7.Close();
+		} finally {
+			fw7.Close();
+		}
 
 	}
 
@@ -400,6 +404,7 @@ namespace S2d05 {
 		catch (Exception p) {
 			fw6.WriteLine("{0}", p);
 			fw6.Close();
+			throw;
 		}
 		StreamReader fr12 = new StreamReader(JK);
 		

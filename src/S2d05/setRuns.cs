@@ -38,7 +38,7 @@ public class setRuns
     public ushort lstep;
     public ushort lwstep;
     public ushort ne_exc;
-    public ushort[] ie2 = new ushort[501];
+    public ushort[] ie2 = new ushort[501 + 9]; // nine more slots for the echo's last row of ten
     public ushort[] nadd = new ushort[201];
     public float[,] pl = new float[1001, 5]; // maxnl =1000
     public float[,] watbl = new float[101, 4];
