@@ -17,11 +17,11 @@ namespace Tests
         internal static string Motion(double a) =>
             "pulse\n8,0.01,1\n2,4\n0," + a + "," + a + ",0\n0,0,0,0\n";
 
-        internal static string Run(string acx, float sf)
+        internal static string Run(string acx, float sf, string dyn = Column)
         {
             string dir = TestFiles.NewFolder();
             string radix = Path.Combine(dir, "column.");
-            File.WriteAllText(radix + "dyn", Column);
+            File.WriteAllText(radix + "dyn", dyn);
             File.WriteAllText(radix + "ACX", acx);
             new VERDSAT_D2D.v_d2d05(radix, radix, radix, new float[] { 0, sf, 1 }, 0,
                 new float[1], new double[1], true, false);
@@ -47,6 +47,9 @@ namespace Tests
                 Assert.True(File.Exists(one + ext), ext);
 
             double[][] h1 = History(one), h2 = History(two);
+            // the second record fills the motion arrays to their limit with trailing zeros
+            string full = Motion(0.1).Replace("\n2,4\n", "\n25000,4\n");
+            h2 = History(Run(full + new System.Text.StringBuilder().Insert(0, "0,0,0,0\n", 24998), 2));
             Assert.Equal(8, h1.Length);
             Assert.Equal(h1.Length, h2.Length);
             double peak = 0;
@@ -58,6 +61,42 @@ namespace Tests
                 }
             // the top of the column lags behind its shaken base
             Assert.True(peak > 5e-5, "peak " + peak);
+        }
+    
+        [Fact]
+        public void TrussTypes19And20BraceTheColumnAlike()
+        {
+            // a diagonal bar of a second material from node 3 to node 6
+            string braced = Column.Replace("6,2,4,0", "6,3,4,0")
+                .Replace("\n1\n1,3\n10,10,20,0,0,0\n0,0,0,0,0,0\n", "\n2\n1,3\n10,10,20,0,0,0\n0,0,0,0,0,0\n2,5\n100,1,0,0,0,0\n0,0,0,0,0,0\n")
+                + "3,19,2,0.00,3,6,0,0\n";
+            double[][] h19 = History(Run(Motion(0.1), 1, braced)), h20 = History(Run(Motion(0.1), 1, braced.Replace("3,19,2", "3,20,2")));
+            double[][] plain = History(Run(Motion(0.1), 1));
+            Assert.Equal(h19.Length, h20.Length);
+            for (int i = 0; i < h19.Length; i++)
+                for (int j = 1; j < h19[i].Length; j++) Assert.Equal(h19[i][j], h20[i][j], 9);
+            Assert.NotEqual(plain[7][1], h19[7][1], 9);
+        }
+
+        [Fact]
+        public void PowerIterationGivesEveryEigenvectorItFinds()
+        {
+            // K = diag(1, 4, 9, 16), M = I: eigenvalues 1 and 4 with unit vectors e1 and e2
+            const int n = 4, m = 2;
+            double[] k = { 0, 1, 4, 9, 16 }, mass = { 0, 1, 1, 1, 1 }, evalu = new double[m + 2];
+            var v = new double[n + 1, m + 1];
+            int ierror = 0;
+            string dir = TestFiles.NewFolder();
+            using (var f4 = new FileStream(Path.Combine(dir, "scratch.004"), FileMode.Create, FileAccess.ReadWrite))
+                VERDSAT_D2D.d2d_static.dvpowr(ref ierror, k, mass, n, 1, 1, v, n, ref evalu, m, 1e-12, 1e-10, 600,
+                    new double[n + 1, m + 4], null, new BinaryReader(f4), new BinaryWriter(f4), f4);
+
+            Assert.Equal(0, ierror);
+            for (int mode = 1; mode <= m; mode++)
+            {
+                Assert.Equal(mode * mode, evalu[mode], 6);
+                for (int i = 1; i <= n; i++) Assert.Equal(i == mode ? 1.0 : 0.0, System.Math.Abs(v[i, mode]), 6);
+            }
         }
     }
 }

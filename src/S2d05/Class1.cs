@@ -48,17 +48,20 @@ namespace S2d05
 		/// column, K(i,j) for j &lt;= i &lt; j+lband at a[(j-1)*lband + (i-j) + 1]; b holds the load on
 		/// entry and the solution on return. iop 1 factors a in place (K = L D L^T, D on the
 		/// diagonal, L below it) and solves; iop 2 solves with the factors already in a.
-		/// A pivot not above tol leaves its unknown at zero.
+		/// A pivot not above tol leaves its unknown at zero. iop 1 gives back in tol the smallest
+		/// negative pivot, if any, so a tol not above zero tells that K is not positive definite.
 		/// </summary>
-		public static void dfband(double[] a, double[] b, int n, int lband, int iop, double tol, double det, int ierr, int lband0)
+		public static void dfband(double[] a, double[] b, int n, int lband, int iop, ref double tol, double det, int ierr, int lband0)
 		{
 			if (iop == 1)
 			{
+				double least = tol;
 				for (int k = 1; k <= n; k++)
 				{
 					int kk = (k - 1) * lband + 1;
 					double pivot = a[kk];
 					int last = Math.Min(n, k + lband - 1);
+					if (pivot < 0.0 && pivot < least) least = pivot;
 					if (Math.Abs(pivot) <= tol)
 					{
 						a[kk] = 0.0;
@@ -75,6 +78,7 @@ namespace S2d05
 					}
 					for (int i = k + 1; i <= last; i++) a[kk + i - k] /= pivot;
 				}
+				tol = least;
 			}
 
 			// forward substitution L y = b, then D z = y, then back substitution L^T x = z

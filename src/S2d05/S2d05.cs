@@ -229,7 +229,7 @@ namespace S2d05 {
                             int ind = 0;
                             // pmast holds the load vector on entry and the solved increment on
                             // return; ak is factored in place.
-                            Class1.dfband(ak, pmast, nnet, lband, 1, cc, dd, ind, 0);
+                            Class1.dfband(ak, pmast, nnet, lband, 1, ref cc, dd, ind, 0);
 
                             for (i = 1; i <= nnet; i++) {
                                 // dbb keeps this iteration's increment while bb accumulates the

@@ -332,7 +332,7 @@ using System.IO;
                     }
                     dbmult(b, ev, ref ev3, n, nb);
                     //c = Solve matrix = u
-                    S2d05.Class1.dfband(a, ev3, n, lband, ivmin, tmin, det, ierr, lband0);
+                    S2d05.Class1.dfband(a, ev3, n, lband, ivmin, ref tmin, det, ierr, lband0);
                     // After the first call dfband reuses the factorization and only does the
                     // forward and back solve.
                     ivmin = 2;
@@ -501,10 +501,10 @@ using System.IO;
                     {
                         scrtch[i, k + 3] = scrtch[i, k + 3] / sum;
                     }
-                    for (i = 1; i <= n; i++)
-                    {
-                        v[i, k] = ev[i];
-                    }
+                }
+                for (i = 1; i <= n; i++)
+                {
+                    v[i, k] = ev[i];
                 }
             }//end of K-TH EIGENVECTOR
             //restore   K

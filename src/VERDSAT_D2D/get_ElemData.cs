@@ -756,8 +756,8 @@ namespace VERDSAT_D2D
         }//eStress
 
         /// <summary>
-        /// Beam stiffness in local axes, with sgmax as EI and bulkm as EA, rotated by tr2. Type 19
-        /// goes to truss.
+        /// Beam stiffness in local axes, with sgmax as EI and bulkm as EA, rotated by tr2. Types 19
+        /// and 20 go to truss.
         /// </summary>
         public  void beam1d(int iel, ref double ddl)
         {
@@ -766,7 +766,7 @@ namespace VERDSAT_D2D
             for (int i = 1; i <= nsize; i++)
                 for (int j = 1; j <= nsize; j++)
                     s[i, j] = 0.0;
-            if (ietype == 19)
+            if (ietype == 19 || ietype == 20)
             {
                 truss(iel);
                 return;
@@ -983,7 +983,7 @@ namespace VERDSAT_D2D
                     pele[3] = pele[3] - p; pele[6] = pele[6] - p;
                 }
             }
-            else if (ietype == 19)  //truss element
+            else if (ietype == 19 || ietype == 20)  //truss element
             {
                 FemRoutines.trussg(iel, xx, yy, ref tr1, ref ddl);
                 pele[1] = tr1[1, 2] * sig1[iel, 2];
@@ -1129,8 +1129,9 @@ namespace VERDSAT_D2D
             }
             else if (ietype == 0 || ietype == 10) //Q2 or Q2b
             {
-                y0 = (yy[2] + yy[1] + yy[3] + yy[4] + yy[5] + yy[6] + yy[7] + yy[8]) * 0.125;
-                x0 = (xx[2] + xx[1] + xx[3] + xx[4] + xx[5] + xx[6] + xx[7] + xx[8]) * 0.125;
+                // only the four corners are stored in xx and yy
+                y0 = (yy[2] + yy[1] + yy[3] + yy[4]) * 0.25;
+                x0 = (xx[2] + xx[1] + xx[3] + xx[4]) * 0.25;
             }
             else if (ietype == 4) //T2
             {

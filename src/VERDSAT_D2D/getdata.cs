@@ -23,8 +23,8 @@ namespace VERDSAT_D2D
         private const int maxnl = 1000;// dimension of number of load points
 
         /// <summary>
-        /// Limits the number of motion-record points. pacc1 and pacc2 get one slot per point and
-        /// leave slot 0 unused.
+        /// Limits the number of motion-record points. pacc1 and pacc2 hold time zero in slot 1 and
+        /// point m in slot m + 1, up to slot nmaxeq + 1, and leave slot 0 unused.
         /// </summary>
         private const int nmaxeq = 100000;
         private const int maxwt = 100;
@@ -74,9 +74,9 @@ namespace VERDSAT_D2D
         protected static float[] fdof = new float[maxnld + 1];
         protected static float[] dlamdm = new float[3];
         protected static float[] dlamdk = new float[3];
-        protected static float[] pacc1 = new float[nmaxeq + 1];
-        protected static float[] pacc2 = new float[nmaxeq + 1];
-        protected static float[] velox0 = new float[nmaxeq + 1];
+        protected static float[] pacc1 = new float[nmaxeq + 2];
+        protected static float[] pacc2 = new float[nmaxeq + 2];
+        protected static float[] velox0 = new float[nmaxeq + 2];
         protected static int[] ibnde = new int[ibnmax + 1];
         protected static double dtime;
         protected static float pmax;
@@ -549,11 +549,11 @@ F_str = new FileStream(file_d2d_in+ "prx", FileMode.Open, FileAccess.Read);
                         sig1[j0, pre_n * 3 + 3] = sigav[j0, 3];
                     }
 
-                    // When igacc is 1, the stresses read here are zeroed. The averages in sigav
-                    // and sigm are kept.
+                    // When igacc is 1, the stresses read here, with a single-point element's
+                    // copies, are zeroed. The averages in sigav and sigm are kept.
                     if (igacc == 1)// stress wrongly computed thus needs reset to zero
                     {
-                        for (j = 1; j <= pre_n * 3 + 3; j++)
+                        for (j = 1; j <= (pre_n == 1 ? 12 : pre_n * 3 + 3); j++)
                         {
                             sig1[j0, j] = 0;
                         }
@@ -564,7 +564,7 @@ F_str = new FileStream(file_d2d_in+ "prx", FileMode.Open, FileAccess.Read);
                     catch {
                         istop = 108;
                         fw6.WriteLine("******* ERROR in Reading File *.PRX, ErrorCode= {0}", istop);
-                        fw6.Close(); return;
+                        fw6.Close(); str_rd.Close(); return;
                     }
 
             // print average for SD elements  -------------------            
@@ -683,6 +683,7 @@ F_str = new FileStream(file_d2d_in+ "prx", FileMode.Open, FileAccess.Read);
                         fw6.WriteLine("     harmonic vert. ampl. and freq(hz), sf_EQ2={0}  {1} {2}", asc, dtime2, sf_EQ[2]);
                     }
                 }
+                f_new.Close();
             }
             else
             {
@@ -727,8 +728,8 @@ F_str = new FileStream(file_d2d_in+ "prx", FileMode.Open, FileAccess.Read);
                     if (npoint <= nmaxeq)
                     {
                         // The number of lines is capped so the last index m1 + ikr stays within
-                        // nmaxeq. For example, with ikr 8, at most 12500 lines are read and the
-                        // last slot is 100000.
+                        // nmaxeq + 1. For example, with ikr 8, at most 12500 lines are read and the
+                        // last slot is 100001.
                         idm = Math.Min(idm, nmaxeq / ikr);
 
                         for (n = 1; n <= idm; n++)
@@ -762,8 +763,10 @@ F_str = new FileStream(file_d2d_in+ "prx", FileMode.Open, FileAccess.Read);
                     istop = 116;
                     fw6.WriteLine("*** ERROR in reading input data file, ErrorCode= {0}", istop);
                     fw6.Close();
+                    f_new.Close();
                     return;
                 }
+                f_new.Close();
                 // The vertical record comes from a separate ACY file with its own header. Its time
                 // step is ignored and the horizontal dtime is used.
                 if (nbf == 3 && npoint <= nmaxeq)
@@ -836,15 +839,17 @@ F_str = new FileStream(file_d2d_in+ "prx", FileMode.Open, FileAccess.Read);
                         istop = 118;
                         fw6.WriteLine("*** ERROR in reading input data file, ErrorCode= {0}", istop);
                         fw6.Close();
+                        f_new2.Close();
                         return;
                     }
+                    f_new2.Close();
                 }
             }
             if (npoint > nmaxeq) fw6.WriteLine("*** Error: number of input history data exceeds limit={0}",nmaxeq);
             if (npoint > nmaxeq) { istop = 1; return; }
             // Scaling and the first peak run over the whole array, including slots past npoint.
             // After this, g scales pacc2 on every path, and stays 1 unless an ACY file was read.
-            for (i1 = 1; i1 <= nmaxeq; i1++)
+            for (i1 = 1; i1 <= nmaxeq + 1; i1++)
             {
                 pacc1[i1] = pacc1[i1] * afact;
                 pacc2[i1] = pacc2[i1] * g;

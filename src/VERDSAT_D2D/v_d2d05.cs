@@ -111,6 +111,8 @@ namespace VERDSAT_D2D
             catch
             {
                 d2dMessage = " Can not write on " + file_d2d_oud;
+                r02.Close();
+                throw;
             }
 
             StreamWriter fw6 = new System.IO.StreamWriter(fsx);
@@ -160,6 +162,8 @@ namespace VERDSAT_D2D
             {
                 fw6.WriteLine("{0}", e);
                 fw6.Close();
+                r02.Close();
+                throw;
             }
 
             StreamWriter fq6 = new System.IO.StreamWriter(fs6);
@@ -221,6 +225,7 @@ namespace VERDSAT_D2D
             {
                 fw6.WriteLine("error encountered! istop={0}", istop);
                 fw6.Close();
+                fw12.Close(); fw13.Close(); fw9.Close(); out12.Close(); fqcsv.Close();
                 return;
             }
             else
@@ -307,7 +312,7 @@ namespace VERDSAT_D2D
                 double
                     alin = 1.0e-08;
                 det = 0;
-                S2d05.Class1.dfband(ak, pmast, nnet, lband, 1, alin, det, jexp, 0); /* Gauss elim., S2d05 computed [n x n x band] simultaneous equations */
+                S2d05.Class1.dfband(ak, pmast, nnet, lband, 1, ref alin, det, jexp, 0); /* Gauss elim., S2d05 computed [n x n x band] simultaneous equations */
 
                 wilson(1, mop, niter, lband, wtime, dt);
 
@@ -396,12 +401,11 @@ namespace VERDSAT_D2D
                     break;
                 }
 
-                // Once the output count passes npoint the constructor returns from here. The
-                // post-shaking and settlement steps below run only when the loop is left by the
-                // istop break.
+                // Once the output count passes npoint the loop ends here, as with the istop break,
+                // and the post-shaking and settlement steps below run.
                 if (nout > npoint)
                 {
-                    return;
+                    break;
                 }
                 //*  ---------------- end of static and Newmark-beta ---------------*/
 
@@ -467,6 +471,7 @@ namespace VERDSAT_D2D
                 {
                     fw6.WriteLine("{0}", e);
                     fw6.Close();
+                    throw;
                 }
                 d2dMessage = d2dMessage + "...computing eigen values...";
                 System.IO.BinaryWriter wfilem = new System.IO.BinaryWriter(rfile);
@@ -761,6 +766,7 @@ namespace VERDSAT_D2D
                 {
                     fqo.WriteLine("{0}", e);
                     fqo.Close();
+                    throw;
                 }
                 suc5 = new System.IO.StreamWriter(fss);
 
@@ -797,6 +803,7 @@ namespace VERDSAT_D2D
                 {
                     fqo.WriteLine("{0}", e);
                     fqo.Close();
+                    throw;
                 }
                 StreamReader suc5r = new System.IO.StreamReader(fss);
 
@@ -1643,7 +1650,7 @@ namespace VERDSAT_D2D
                 /* -------------------------------------------------------------------*/
                 double alin = 1.0e-08;
                 if (nbf != 4)
-                    S2d05.Class1.dfband(ak, pmast, nnet, lband, 1, alin, det, jexp, 0); /* Gauss elim., S2d05 computed [k x k x band] simultaneous equations */
+                    S2d05.Class1.dfband(ak, pmast, nnet, lband, 1, ref alin, det, jexp, 0); /* Gauss elim., S2d05 computed [k x k x band] simultaneous equations */
                 else if (nbf == 4)
                 {
                     // With a viscous base the load is gathered into the reduced numbering jx,
@@ -1660,7 +1667,7 @@ namespace VERDSAT_D2D
                         }
                     }
 
-                    S2d05.Class1.dfband(ak0, pmast, nnet0, lband, 1, alin, det, jexp, 0);
+                    S2d05.Class1.dfband(ak0, pmast, nnet0, lband, 1, ref alin, det, jexp, 0);
 
                     // Only the entries for mapped DOFs are copied back after this clear.
                     // Viscous-base DOFs get a zero increment.
@@ -1791,7 +1798,7 @@ namespace VERDSAT_D2D
             }
 
             double alin = 1.0e-08;
-            S2d05.Class1.dfband(ak, pmast, nnet, lband, 1, alin, det, jexp, 0); /* Gauss elim., S2d05 computed [k x k x band] simultaneous equations */
+            S2d05.Class1.dfband(ak, pmast, nnet, lband, 1, ref alin, det, jexp, 0); /* Gauss elim., S2d05 computed [k x k x band] simultaneous equations */
 
             fw6.WriteLine("     ");
             fw6.WriteLine("     ");
