@@ -29,13 +29,20 @@ namespace Tests
             Call(w, dialog + "_FileOk", w, new CancelEventArgs());
         }
 
+        // A main window with a static command file opened, as File > Open does it.
+        static v_pre05 Opened(string dir, string sta)
+        {
+            File.WriteAllText(Path.Combine(dir, "column.sta"), sta);
+            var w = Window();
+            FileOk(w, "openFileCstDyn", Path.Combine(dir, "column.sta"));
+            return w;
+        }
+
         [Fact]
         public void StaticModelLoadsSavesAndRuns()
         {
             string dir = TestFiles.NewFolder();
-            File.WriteAllText(Path.Combine(dir, "column.sta"), StaticEngineTests.Column);
-            var w = Window();
-            FileOk(w, "openFileCstDyn", Path.Combine(dir, "column.sta"));
+            var w = Opened(dir, StaticEngineTests.Column);
 
             Assert.Equal(6, (int)Get(w, "nnodes"));
             Assert.Equal(2, (int)Get(w, "ne"));
@@ -77,8 +84,9 @@ namespace Tests
             Assert.True(System.Math.Abs(h[7][1]) > 5e-5);
         }
 
-        [Fact]
-        public void FourClicksAnticlockwiseDrawAGridOfElements()
+        // Four clicks anticlockwise with the grid tool draw 2 x 1 elements of material 3; at
+        // gets the model coordinates of the corners clicked.
+        static v_pre05 DrawnGrid(double[,] at)
         {
             var w = Window();
             Set(w, "drawop1", 4);
@@ -86,7 +94,6 @@ namespace Tests
             Set(w, "elem_2", 1);
             Set(w, "mat_no", 3);
             var corners = new[] { new[] { 0.0, 0.0 }, new[] { 100.0, 0.0 }, new[] { 100.0, 50.0 }, new[] { 0.0, 50.0 } };
-            var at = new double[5, 2];
             for (int k = 0; k < 4; k++)
             {
                 var p = new Point();
@@ -96,6 +103,14 @@ namespace Tests
                 at[k + 1, 0] = x; at[k + 1, 1] = y;
                 Call(w, "v_pre05_MouseDown", w, new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
             }
+            return w;
+        }
+
+        [Fact]
+        public void FourClicksAnticlockwiseDrawAGridOfElements()
+        {
+            var at = new double[5, 2];
+            var w = DrawnGrid(at);
 
             Assert.Equal(6, (int)Get(w, "nnodes"));
             Assert.Equal(2, (int)Get(w, "ne"));
@@ -127,6 +142,8 @@ namespace Tests
             FileOk(w, "openFileOutput", Path.Combine(dir, "column.dis"));
             Reflect.Set<v_pre05>(null, "i_output", 2);
             FileOk(w, "openFileOutput", Path.Combine(dir, "column.sig"));
+            // the files are let go once read
+            using (new FileStream(Path.Combine(dir, "column.dis"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
 
             var disp = (double[,])Get(w, "disp");
             var sig = (double[,])Get(w, "sig");
@@ -134,6 +151,62 @@ namespace Tests
             Assert.Equal(-0.0429, disp[3, 2], 4);
             Assert.Equal(-100.0, sig[2, 2], 2);
             Assert.Equal(-14.29, sig[1, 1], 2);
+        }
+    
+        [Fact]
+        public void PressureOnASecondLineLoadsOnlyItsOwnNodesAndSortingKeepsEveryLoad()
+        {
+            var w = Opened(TestFiles.NewFolder(), StaticEngineTests.Column);
+            var nodes = (double[,])Get(w, "nodes");
+            var ico = (int[,])Get(w, "ico");
+            var pl = new double[1001, 5];
+            int nl = 0;
+            // 10 on the top, from (0,2) to (1,2), then 10 on the right side, from (1,0) to (1,2)
+            Mod0.load(6, 10, 10, 0, new double[] { 0, 0, 1, 0, 0 }, new double[] { 0, 2, 2, 0, 0 }, 2, ico, nodes, ref nl, ref pl);
+            Mod0.load(6, 10, 10, 0, new double[] { 0, 1, 1, 0, 0 }, new double[] { 0, 0, 2, 0, 0 }, 2, ico, nodes, ref nl, ref pl);
+
+            var load = new System.Collections.Generic.Dictionary<int, double[]>();
+            for (int i = 1; i <= nl; i++) load[(int)pl[i, 1]] = new[] { pl[i, 2], pl[i, 4] };
+            Assert.Equal(new[] { 0.0, -5.0 }, load[5]);
+            Assert.Equal(new[] { 5.0, -5.0 }, load[6]);
+            Assert.Equal(new[] { 10.0, 0.0 }, load[4]);
+            Assert.Equal(new[] { 5.0, 0.0 }, load[2]);
+
+            // two entries on one node both stay when loads are sorted by node
+            pl = (double[,])Get(w, "pl");
+            pl[1, 1] = 6; pl[1, 4] = -1; pl[2, 1] = 5; pl[2, 4] = -2; pl[3, 1] = 6; pl[3, 4] = -3;
+            Set(w, "nl", 3);
+            Call(w, "Node_Loads_Sort", 0);
+            Assert.Equal(new[] { 5.0, 6.0, 6.0, -2.0, -1.0, -3.0 }, new[] { pl[1, 1], pl[2, 1], pl[3, 1], pl[1, 4], pl[2, 4], pl[3, 4] });
+        }
+
+        [Fact]
+        public void SortingNodesKeepsSupportsAndLoadsOnTheirNodes()
+        {
+            // drawn model, no runs: the support of the node at (0, 50) follows it
+            var w = DrawnGrid(new double[5, 2]);
+            var nodes = (double[,])Get(w, "nodes");
+            var ix = (int[])Get(w, "ix");
+            for (int i = 1; i <= 6; i++) ix[i] = 1;
+            ix[2] = 0;
+            double x2 = nodes[2, 1], y2 = nodes[2, 2];
+            Call(w, "NodeSort", 2);
+            for (int i = 1; i <= 6; i++)
+                Assert.Equal(nodes[i, 1] == x2 && nodes[i, 2] == y2 ? 0 : 1, ix[i]);
+
+            // a saved run's load on a node that stands where another node stands moves to that node
+            w = Opened(TestFiles.NewFolder(), StaticEngineTests.Column
+                .Replace("6,2,4,0", "7,2,4,0").Replace("\n5,0.0000", "\n7,0.0000")
+                .Replace("1,5,1,0.00,1,2,4,3", "7,2,0.00,2.00,0,0,1\n1,5,1,0.00,1,2,4,3"));
+            Call(w, "NodeSort", 1);
+            var pl = (double[,])Get(w, "pl");
+            nodes = (double[,])Get(w, "nodes");
+            for (int i = 1; i <= 2; i++)
+            {
+                int n = (int)pl[i, 1];
+                Assert.True(n > 0, "load node " + n);
+                Assert.Equal(2.0, nodes[n, 2]);
+            }
         }
     }
 }

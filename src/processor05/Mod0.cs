@@ -164,13 +164,12 @@ namespace processor05
 
 			// first determine if the lines are parallel
 
-			if (a12 == a34) index = 1;
+			if (a12 * b34 - a34 * b12 == 0) index = 1;
 
 			if (index != 1)
 			{
-				// Intersection by Cramer's rule on a·x + b·y + c = 0. Equal slopes were flagged as
-				// parallel, so the divisor is non-zero here unless one line is vertical and the
-				// other has slope 1.
+				// Intersection by Cramer's rule on a·x + b·y + c = 0. Parallel lines were flagged
+				// above, so the divisor is non-zero here.
 				x0 = (b12 * c34 - b34 * c12) / (a12 * b34 - a34 * b12);
 				y0 = (c12 * a34 - c34 * a12) / (a12 * b34 - a34 * b12);
 
@@ -256,9 +255,10 @@ namespace processor05
 					}
 				}
 
-				// determine neighbouring nodes (along boundary)
+				// determine neighbouring nodes (along boundary); a cut that crosses only one side
+				// moves no corner
 
-				if (node > 0)
+				if (node > 1)
 				{
 					// Adjacent cut sides give one corner between them. Sides 1 and last count as
 					// adjacent through the wrap; otherwise the cuts are on opposite sides (index
@@ -1166,46 +1166,18 @@ namespace processor05
 				dist[irow[node]] = dloa[node];
 			}
 
+			// Only this line's nodes are cleaned, measured and loaded; earlier lines keep theirs.
+			clean_node(nnodes, ne, xblk, yblk, ico, nodes, ref icount, ref pli);
+
 			for (node = 1; node <= icount; node++)
 			{
-				nl = nl + 1;
-				node1 = nl;
-
-				// A node already listed in pl is not added again; nl is stepped back and its
-				// existing slot is rewritten, so loads from several lines add up at shared nodes.
-				for (nn = 1; nn <= nl - 1; nn++)
-				{
-					if (pl[nn, 1] == pli[node])
-					{
-						node1 = nn;
-						nl = nl - 1;
-					}
-				}
-
-				pl[node1, 1] = pli[node];
-			}
-
-			for (node = 1; node <= nl; node++)
-			{
-				pli[node] = (int)pl[node, 1];
-			}
-
-			clean_node(nnodes, ne, xblk, yblk, ico, nodes, ref nl, ref pli);
-
-			for (node = 1; node <= nl; node++)
-			{
-				pl[node, 1] = pli[node];
-			}
-
-			for (node = 1; node <= nl; node++)
-			{
-				x0 = nodes[(int)pl[node, 1], 1];
-				y0 = nodes[(int)pl[node, 1], 2];
+				x0 = nodes[pli[node], 1];
+				y0 = nodes[pli[node], 2];
 
 				dist[node] = d(x0, y0, xblk[n], yblk[n]);
 			}
 
-			for (node = 1; node <= nl; node++)
+			for (node = 1; node <= icount; node++)
 			{
 				// Pressure varies linearly from pre1 at corner 1 to pre2 at corner 2. Each node
 				// takes half the trapezoid area of the segment on each side, so end nodes get only
@@ -1223,7 +1195,7 @@ namespace processor05
 					prlm = 0.5 * (prr + prl) * (dist[node] - dist[node - 1]);
 				}
 
-				if (node < nl)
+				if (node < icount)
 				{
 					prn = pre1 + (pre2 - pre1) / dd * dist[node + 1];
 					prrm = 0.5 * (prr + prn) * (dist[node + 1] - dist[node]);
@@ -1232,8 +1204,23 @@ namespace processor05
 				// The nodal force is split with the line direction turned by the load angle; the
 				// signs give sinb to column 2 and minus cosb to column 4. Example: a horizontal
 				// line and angle 0 give sinb 0, so the whole force goes to column 4.
-				pl[node, 2] = pl[node, 2] + (0.5 * (prlm + prrm)) * sinb;
-				pl[node, 4] = pl[node, 4] - (0.5 * (prlm + prrm)) * cosb;
+				nl = nl + 1;
+				node1 = nl;
+
+				// A node already listed in pl is not added again; nl is stepped back and its
+				// existing slot is rewritten, so loads from several lines add up at shared nodes.
+				for (nn = 1; nn <= nl - 1; nn++)
+				{
+					if (pl[nn, 1] == pli[node])
+					{
+						node1 = nn;
+						nl = nl - 1;
+					}
+				}
+
+				pl[node1, 1] = pli[node];
+				pl[node1, 2] = pl[node1, 2] + (0.5 * (prlm + prrm)) * sinb;
+				pl[node1, 4] = pl[node1, 4] - (0.5 * (prlm + prrm)) * cosb;
 			}
 		}
 
@@ -1393,6 +1380,8 @@ namespace processor05
 							{
 								pp[node] = dep * unitww;
 							}
+							// the first segment that reaches past the centre holds it
+							break;
 						}
 					}
 				}

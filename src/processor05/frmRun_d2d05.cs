@@ -655,7 +655,7 @@ namespace processor05 {
                 MessageBox.Show(v_d2d05.d2dMessage + "Check Message in File: *.OUD ", "Error in running " + appname);
             }
             isBusy = false;
-            Close();
+            if (IsHandleCreated) BeginInvoke(new MethodInvoker(Close)); // closed on the form's own thread
         }
 
         void d2dThreadProg1()
@@ -677,7 +677,7 @@ namespace processor05 {
         	catch(Exception e){
         		System.Console.WriteLine("Exception in d2dThreadProg(jdoe):{0}", e);
             }
-            Close();        
+            if (IsHandleCreated) BeginInvoke(new MethodInvoker(Close)); // closed on the form's own thread        
         }
         public void updateProgress1()
         {

@@ -436,7 +436,7 @@ namespace processor05
                 MessageBox.Show(S2d05.S2d05.s2dMessage + "Check Message in File: *.OUT ", "Error in running VERSAT-S2D");
             }
             isBusy = false;
-            Close();
+            if (IsHandleCreated) BeginInvoke(new MethodInvoker(Close)); // closed on the form's own thread
         }
 
         private void s2dThreadProg()
@@ -458,7 +458,7 @@ namespace processor05
             {
                 System.Console.WriteLine("Exception in s2dThreadProg(jdoe):{0}",exc);
             }
-	  Close();
+	  if (IsHandleCreated) BeginInvoke(new MethodInvoker(Close)); // closed on the form's own thread
         }
 
         public void updateProgress()

@@ -766,6 +766,7 @@ namespace processor05
 				DialogResult=DialogResult.OK;
 				Close();		
 			}
+			else DialogResult=DialogResult.None;
 
 		}
 
@@ -790,7 +791,7 @@ namespace processor05
 		private void buttonNew_Click(object sender, System.EventArgs e)
 		{
 			// Same pattern as delete: the answer is stored in DialogResult and then replaced by OK
-			// on Yes.
+			// on Yes, or reset on No so the form stays open.
 			DialogResult=MessageBox.Show("Add a new run?","VERSAT-2D Options",MessageBoxButtons.YesNo);	
 			if(this.DialogResult==DialogResult.Yes)
 			{
@@ -798,6 +799,7 @@ namespace processor05
                 DialogResult=DialogResult.OK;
 				Close();		
 			}
+			else DialogResult=DialogResult.None;
 
 		}
 

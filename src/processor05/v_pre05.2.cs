@@ -644,8 +644,9 @@ namespace processor05
                     //
                     //  line for each lay added with 10/line
                     //
+                    //  (a layer that adds no element still has one line, as the readers expect)
                     for (int kch = 1; kch <= nlay; kch++)
-                        for (int nn = 0; nn < nadd[kch]; nn += 10)
+                        for (int nn = 0; nn < Math.Max(nadd[kch], 1); nn += 10)
                         {
                             fw.WriteLine("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9}",
                             ie2[kch, nn + 1], ie2[kch, nn + 2], ie2[kch, nn + 3], ie2[kch, nn + 4], ie2[kch, nn + 5],
@@ -801,7 +802,7 @@ namespace processor05
             filename_output = openFileOutput.FileName;
             // OpenOrCreate creates an empty file if the name does not exist; ReadLine then returns
             // null and the parse fails inside the try.
-            FileStream fsd = new FileStream(filename_output, FileMode.OpenOrCreate);
+            FileStream fsd = new FileStream(filename_output, FileMode.OpenOrCreate, FileAccess.Read);
             StreamReader fr = new StreamReader(fsd);
             //
             try
@@ -849,6 +850,7 @@ namespace processor05
                 // or sig.
                 MessageBox.Show("Error in data file");
             }
+            fr.Close();
         }
         private void menuLoadDrawing_Click(object sender, System.EventArgs e)
         {

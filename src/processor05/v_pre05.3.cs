@@ -67,7 +67,7 @@ namespace processor05
 
 		private void menuPrintDrawing_Click(object sender, System.EventArgs e)
 		{
-			printerGraph.ShowDialog();
+			if (printerGraph.ShowDialog() != DialogResult.OK) return;
 
 			// The handler is added on every menu click, so later prints run draw_graphics once per
 			// handler added.
@@ -469,13 +469,14 @@ namespace processor05
 					// The last table row's first column holds the highest node number kept; if it
 					// exceeds the row count, some numbers were removed from the sequence, so
 					// nnodes keeps the highest number rather than the row count.
+					int nnodes0 = nnodes;
 					nnodes = Math.Max(nnt, (int)frmNodes1.table1.Rows[nnt - 1][0]);
 					if (nnodes > nnt)
 					{
 						DialogResult = MessageBox.Show(
 							"Some of the nodes have been deleted. Confirm changes (YES) or Cancel (No)",
 							"VERSAT-2D MESSAGE", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-						if (DialogResult == DialogResult.No) return;
+						if (DialogResult == DialogResult.No) { nnodes = nnodes0; frmNodes1.Dispose(); return; }
 						MessageBox.Show("Before further action, perform 1)Sort Nodes; 2)Sort Elements after node deletion!");
 					}
 
@@ -502,6 +503,7 @@ namespace processor05
 
 					frmNodes1.Dispose();
 				}
+				else frmNodes1.Dispose();
 			}
 			catch
 			{
@@ -582,7 +584,7 @@ namespace processor05
 							// layers below (n_ne). Levels 2.0 and 4.0 with 10 and 25 centres below
 							// them and i_npre = 6 give nadd = 4 and 15.
 							staticRuns[i_run].nadd[m] = n - i_npre[i_run] - n_ne;
-							n_ne = n;
+							n_ne = n - i_npre[i_run];
 						}
 					}
 

@@ -390,16 +390,19 @@ namespace processor05
                 // The image is always drawn off-screen; it is shown only in image mode, otherwise
                 // the scene is drawn again directly on the window.
                 draw_graphics(g);
+                g.Dispose();
 
                 if (view_image == 1)
                 {
                     gnew.DrawImage(image1, 0, 0);
+                    image1.Dispose(); gnew.Dispose();
                     return;
                 }
                 else
                 {
                     draw_graphics(gnew);
                 }
+                image1.Dispose(); gnew.Dispose();
             }
         }
     }

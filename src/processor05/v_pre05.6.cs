@@ -30,7 +30,8 @@ namespace processor05
 			for (int i = 1; i <= nl; i++) {
 				z = 1;
 				for (int j = 1; j <= nl; j++) {
-					if ((int)pl[j,1] < (int)pl[i,1]) {
+					// loads on the same node keep their order
+					if ((int)pl[j,1] < (int)pl[i,1] || ((int)pl[j,1] == (int)pl[i,1] && j < i)) {
 						z++;
 					}
 				}
@@ -166,7 +167,8 @@ namespace processor05
 						niii[j] = (int)pl[j,1];
 					}
 					for (int j = 1; j <= nl; j++) {
-						pl[j,1] = nodes[niii[j],0];
+						// a duplicate node holds -i, i being the node that takes its place
+						pl[j,1] = nodes[niii[j],0] > 0 ? nodes[niii[j],0] : nodes[(int)-nodes[niii[j],0],0];
 					}
 
 					staticRuns[i_run] = new frmSetupStatic(i_run, lstep, lwstep, npre, itermx, rsload,
@@ -180,20 +182,20 @@ namespace processor05
 				// Reload the run that was current before the loop so the live arrays match the
 				// chosen run again.
 				Get_i_runData();
+			}
 
 
-				// All nodes become free (ix = iy = 1) except those recorded as restrained. This
-				// reset only happens when saved runs exist.
-				for (int i = 1; i <= nnodes; i++) {
-					ix[i] = 1;
-					iy[i] = 1;
-					//  1.54-create arrays u and fl or only "free" nodes (ix,iy = 1)
-					for (int j = 1; j <= ncut; j++) {
-						if (i == n4next[j]) {
-							ix[i] = nix[j];
-							ixy[i] = nixy[j];
-							iy[i] = niy[j];
-						}
+			// All nodes become free (ix = iy = 1) except those recorded as restrained, now
+			// under their new numbers.
+			for (int i = 1; i <= nnodes; i++) {
+				ix[i] = 1;
+				iy[i] = 1;
+				//  1.54-create arrays u and fl or only "free" nodes (ix,iy = 1)
+				for (int j = 1; j <= ncut; j++) {
+					if (i == n4next[j]) {
+						ix[i] = nix[j];
+						ixy[i] = nixy[j];
+						iy[i] = niy[j];
 					}
 				}
 			}
@@ -303,15 +305,15 @@ namespace processor05
 							"Nodes not attached to an element found!",
 							MessageBoxButtons.YesNo);
 						i_count++;
-						// Only the first six unattached nodes are offered for removal.
-						if (i_count > 5) {
-							break;
-						}
 					}
 					// Answering Yes flags the node with -1. The node is only flagged here and is
 					// not deleted.
 					if (DialogResult == DialogResult.Yes) {
 						nodes[i,0] = -1;
+					}
+					// Only the first six unattached nodes are offered for removal.
+					if (i_count > 5) {
+						break;
 					}
 				}
 			}
