@@ -420,7 +420,7 @@ namespace processor05 {
 			string strLine=strReader.ReadLine();
             string[] strArray=strLine.Split(parser,2);
 			n_Prob = Int32.Parse(strArray[0]);
-            if (n_Prob > Prob_mx) { MessageBox.Show(" Error: Prob_mx exceeded ", "n_Prob =  " + n_Prob.ToString()); }
+            if (n_Prob > Prob_mx) { MessageBox.Show(" Error: Prob_mx exceeded ", "n_Prob =  " + n_Prob.ToString()); strReader.Close(); return; }
 			strLine=strReader.ReadLine();                              // skip a header line
             for (int i=1;i<=n_Prob; i++){           // count=numbers of the haz-curves.
                 strLine = strReader.ReadLine();
@@ -432,7 +432,7 @@ namespace processor05 {
 			strLine=strReader.ReadLine();
             string[] strArray2=strLine.Split(parser,2);
 			n_EQ =Int32.Parse(strArray2[0]);
-            if (n_EQ > EQ_mx) { MessageBox.Show(" Error: EQ_max exceeded ", "n_EQ =  " + n_EQ.ToString()); }
+            if (n_EQ > EQ_mx) { MessageBox.Show(" Error: EQ_max exceeded ", "n_EQ =  " + n_EQ.ToString()); strReader.Close(); return; }
 			for(int j=1;j<=n_EQ;j++){
 				strLine=strReader.ReadLine();//101, pacoima_wash-n000e_pcrdr_1994-1-17.EQX, 0.70, 0.70
                 string[] strArray3=strLine.Split(parser,2);
@@ -491,6 +491,7 @@ namespace processor05 {
             {
                 MessageBox.Show(" ERROR in reading data in PSPA input file");
             }
+            strReader.Close();
             if (n_sv_samples > sv_samples_max)
             {
                 MessageBox.Show(" Error: maximum exceeded ", "sv_samples_max= " + sv_samples_max.ToString()); return;
@@ -557,10 +558,11 @@ namespace processor05 {
                         catch { label5.Text = "input motion ACX file NOT found; search for VEX";}
                         if (fileStreamMotion == null) {
                             try { fileStreamMotion = new FileStream(filename_load, FileMode.Open, FileAccess.Read); }
-                            catch{ label5.Text = "input motion/load file NOT found:  return"; return; }
+                            catch{ label5.Text = "input motion/load file NOT found:  return"; check_out.Close(); return; }
                         }
                         StreamReader strReaderMotion = new StreamReader(fileStreamMotion);
                         string strLineMotion = strReaderMotion.ReadLine();
+                        strReaderMotion.Close();
                         check_out.WriteLine(i_runs.ToString() + "  " + strLineMotion + "  SF_(x,y)= " + sf_EQ[1].ToString() + ",  " + sf_EQ[2].ToString());
                     }
                 }

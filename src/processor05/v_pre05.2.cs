@@ -21,6 +21,7 @@ namespace processor05
             //
             var fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
             var fr = new StreamReader(fs);
+            try {
             if (dynamic == 1)
             {
                 //
@@ -250,7 +251,7 @@ namespace processor05
                 if ((ietype[i] == 9) || (ietype[i] == 19))
                     ico[i, 0] = 2;
             }
-            fr.Close();
+            } finally { fr.Close(); }
             show_graphics();
         }
         /// <summary>
@@ -865,11 +866,13 @@ namespace processor05
             //
             //   show drawing
             //
+            if (img0 != null) img0.Dispose();
             img0 = Image.FromFile(openFileDraw.FileName);
             Graphics g1 = this.CreateGraphics();
             // Drawn straight onto the form at the top-left corner; the drawing is not kept after
             // the form repaints.
             g1.DrawImage(img0, 0, 0);
+            g1.Dispose();
         }
     }
 }

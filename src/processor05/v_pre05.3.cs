@@ -25,6 +25,7 @@ namespace processor05
 			Graphics g = Graphics.FromImage(img1);
 
 			draw_graphics(g);
+			g.Dispose();
 
 			Image img2 = img1;
 			// Yes saves the drawing rendered at window size; No saves img0, the imported image.
@@ -61,6 +62,7 @@ namespace processor05
 			{
 				img2.Save(saveFileDraw.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
 			}
+			img1.Dispose();
 		}
 		#endregion
 		#region printing of drawings // printGraph_PrintPage and supportive codes
@@ -400,6 +402,7 @@ namespace processor05
 			}
 			catch
 			{
+				sr.Close();
 				MessageBox.Show("Input number error!");
 				return;
 			}
@@ -413,6 +416,7 @@ namespace processor05
 				Image img1 = new Bitmap((int)winwidth, (int)winheight, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 				Graphics g = Graphics.FromImage(img1);
 				draw_graphics(g);
+				g.Dispose();
 
 				Image img2 = img1;
 
@@ -426,6 +430,7 @@ namespace processor05
 				f_emf = (filename_output.TrimEnd(new char[] { 's', 'i', 'g', 'S', 'I', 'G' }) +
 					f_set.TrimEnd(new char[] { 'l', 'o', 'g', 'L', 'O', 'G' }) + "EMF");
 				img2.Save(f_emf, System.Drawing.Imaging.ImageFormat.Emf);
+				img1.Dispose();
 			}
 			catch
 			{
@@ -453,6 +458,7 @@ namespace processor05
 				}
 				frmGeneralpara1.Dispose();
 			}
+			else frmGeneralpara1.Dispose();
 		}
 
 		private void menuFEgrid_Click(object sender, System.EventArgs e)
@@ -715,6 +721,7 @@ namespace processor05
 					pl[i, 4] = (double)frmSetupDyn1.table1.Rows[i - 1][3];
 				}
 			}
+			frmSetupDyn1.Dispose();
 		}
 
 		private void menuInputMat_Click(object sender, System.EventArgs e)

@@ -248,6 +248,7 @@ namespace processor05
                 {
                     frmeleml.Dispose();
                 }
+                else frmeleml.Dispose();
             }
             catch
             {

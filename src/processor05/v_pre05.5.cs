@@ -29,6 +29,7 @@ namespace processor05
             Font prtfont_node=new Font(font_type, fontsize_number);
             Font prtfont=new Font(font_type,fontsize_txt);
             Rectangle srect = new Rectangle(0,0,(int)winwidth, (int)winheight);
+            try {
             //*************************************************
 			// Show Materials
 			//*************************************************
@@ -55,6 +56,7 @@ namespace processor05
 				// fixed 17-point array still draws a closed outline with no spurious edges; slot 0
 				// is unused by the node loop and gets the same point.
 				gw1.FillPolygon(b1,p, System.Drawing.Drawing2D.FillMode.Alternate); // Alternate
+				b1.Dispose();
 				}
 				catch
 				{
@@ -81,6 +83,7 @@ namespace processor05
 					p4.Y=p4.Y + 4*fontsize_txt;
 					SolidBrush b1 = new SolidBrush(color_mat[i]);
 				   	gw1.FillRectangle(b1, p4.X, p4.Y, 3*fontsize_txt, 3*fontsize_txt );
+					b1.Dispose();
 					if(print_legend==1) { 
 						p4.X=p4.X + 3*fontsize_txt; 
 						p4.Y=p4.Y + fontsize_txt; 
@@ -104,8 +107,8 @@ namespace processor05
 					}
 				} 
 				// Cleared so the material labels are added to txt only once; later redraws repaint
-				// them from the text list.
-				print_legend=0;
+				// them from the text list. An output legend drawn below clears it itself.
+				if(!(pltlegend==1 && (pltel2>0 || pltnd2>0))) print_legend=0;
 			} 
 			//*************************************************
 			// Show Layer by Color
@@ -151,6 +154,7 @@ namespace processor05
 					p[0]=p[1];
 					gw1.FillPolygon(b1,p, System.Drawing.Drawing2D.FillMode.Alternate); // Alternate
 					} 
+				b1.Dispose();
 				ix1=nbb; 
 				if(iexc==1) { ix1=1; } 
 				}
@@ -236,13 +240,13 @@ namespace processor05
 						if(pr>0.0) { 
 						    gw1.FillPolygon(b2,p, System.Drawing.Drawing2D.FillMode.Alternate); 
 						} else {
-						    gw1.FillPolygon(new SolidBrush(Color.LightGray),p, System.Drawing.Drawing2D.FillMode.Alternate);
+						    gw1.FillPolygon(Brushes.LightGray,p, System.Drawing.Drawing2D.FillMode.Alternate);
 						    }
 						} else if(pwp_show==2 && pltel2==7) {
 						    if(emat[imat[ic],12]>0.0) { 
 							gw1.FillPolygon(b2,p, System.Drawing.Drawing2D.FillMode.Alternate); 
 						    } else {
-							gw1.FillPolygon(new SolidBrush(Color.LightGray),p, System.Drawing.Drawing2D.FillMode.Alternate); 
+							gw1.FillPolygon(Brushes.LightGray,p, System.Drawing.Drawing2D.FillMode.Alternate); 
 						    }
 						} else {
 		gw1.FillPolygon(b2,p, System.Drawing.Drawing2D.FillMode.Alternate); // Alternate
@@ -378,6 +382,7 @@ namespace processor05
 				Font txtfont=new Font(font_type, (int)txtxy[ic, 3]);
 				srect = new Rectangle(p4, new Size((int)winwidth, (int)winheight));
 				gw1.DrawString(txt[ic], txtfont, txtbrush1, srect); 
+				txtfont.Dispose();
 				}
 				catch
 				{
@@ -535,6 +540,7 @@ namespace processor05
 				p[0]=p[1];
 				Pen pen8 = new Pen(Color.Red, 1.0f);
 				gw1.DrawPolygon(pen8,p);
+				pen8.Dispose();
 				}
 				catch
 				{
@@ -716,6 +722,10 @@ namespace processor05
 					}
 				} 
 			}
+            } finally {
+                pen1.Dispose(); pen2.Dispose(); pen5.Dispose(); pen6.Dispose(); pen7.Dispose();
+                txtbrush1.Dispose(); txtbrush2.Dispose(); prtfont_node.Dispose(); prtfont.Dispose();
+            }
 		}
 		private void menuFree_boundary_Click (object sender, System.EventArgs e)
 		{
@@ -733,6 +743,7 @@ namespace processor05
 		iy[i]=1;
 		ixy[i]=0;
 		}
+		gw1.Dispose(); pen3.Dispose(); drawFont.Dispose(); drawBrush.Dispose();
 		}
 
 		private void menuClearNodeElem_Click(object sender, System.EventArgs e)

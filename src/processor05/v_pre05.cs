@@ -235,6 +235,7 @@ namespace processor05
             Pen pen_black = new Pen(colortxt, 1.0f);
             Pen pen_col = new Pen(Color.Blue, 2.0f);
             Pen pen_red = new Pen(Color.Red, 4.0f);
+            try {
             int ik, jk, m;
             double a, c;
             double b = 0.0;
@@ -396,9 +397,9 @@ namespace processor05
                         {
                             try
                             {
-                                b = double.Parse(frmTextInp.txtin);
-                                // b is applied as a half-width on each side, so the ellipse spans
-                                // 2b; an input of 5 at (0,0) draws a box from (-5,5) to (5,-5).
+                                // b is half the diameter given, taken on each side; an input of 10
+                                // at (0,0) draws a box from (-5,5) to (5,-5).
+                                b = double.Parse(frmTextInp.txtin) / 2.0;
                                 SetPoint(ref p1, x0 - b, y0 + b);
                                 SetPoint(ref p0[0], x0 + b, y0 - b);
                                 Rectangle rect0 = new Rectangle(p1.X, p1.Y, p0[0].X - p1.X, p0[0].Y - p1.Y);
@@ -726,6 +727,7 @@ namespace processor05
                 }
             // Any other mode, including text, ends the current tool after a single click.
             points = 0; drawop1 = 0;
+            } finally { g.Dispose(); brush.Dispose(); drawFont.Dispose(); pen_black.Dispose(); pen_col.Dispose(); pen_red.Dispose(); }
         }
 
         private void v_pre05_MouseMove(object sender, MouseEventArgs e)
@@ -769,6 +771,7 @@ namespace processor05
                     // The hint is shown only before the first point is clicked or while the button
                     // is held.
                     if (points == 0 || isDrawing) lb_tool.Text = string.Format("{0:f3}", x0) + ";" + string.Format("{0:f3}", y0) + "  Click/Hold and Drag to 2nd Point to Preview Window";
+                    pen_col.Dispose();
                 }
             }
         }
@@ -780,6 +783,7 @@ namespace processor05
                 // The preview is drawn from the first stored corner to the release point, without
                 // erasing earlier previews.
                 draw_Rect(pen_col,e);
+                pen_col.Dispose();
                 isDrawing = false;
                 lb_tool.Text = string.Format("{0:f3}", x0) + ";" + string.Format("{0:f3}", y0) + " Click the 2nd Point to Resize the View Window";
             }
@@ -799,6 +803,7 @@ namespace processor05
             g.DrawLine(pen_col, p0[2], p0[3]);
             g.DrawLine(pen_col, p0[3], p0[4]);
             g.DrawLine(pen_col, p0[4], p0[1]);
+            g.Dispose();
         }
         private void v_pre05_Resize(object sender, EventArgs e)
         {
