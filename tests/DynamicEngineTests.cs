@@ -17,12 +17,13 @@ namespace Tests
         internal static string Motion(double a) =>
             "pulse\n8,0.01,1\n2,4\n0," + a + "," + a + ",0\n0,0,0,0\n";
 
-        internal static string Run(string acx, float sf, string dyn = Column)
+        internal static string Run(string acx, float sf, string dyn = Column, string prx = null)
         {
             string dir = TestFiles.NewFolder();
             string radix = Path.Combine(dir, "column.");
             File.WriteAllText(radix + "dyn", dyn);
             File.WriteAllText(radix + "ACX", acx);
+            if (prx != null) File.WriteAllText(radix + "prx", prx);
             new VERDSAT_D2D.v_d2d05(radix, radix, radix, new float[] { 0, sf, 1 }, 0,
                 new float[1], new double[1], true, false);
             return radix;
@@ -63,19 +64,32 @@ namespace Tests
             Assert.True(peak > 5e-5, "peak " + peak);
         }
     
+        // the column with a diagonal bar of a second material from node 3 to node 6
+        static readonly string Braced = Column.Replace("6,2,4,0", "6,3,4,0")
+            .Replace("\n1\n1,3\n10,10,20,0,0,0\n0,0,0,0,0,0\n", "\n2\n1,3\n10,10,20,0,0,0\n0,0,0,0,0,0\n2,5\n100,1,0,0,0,0\n0,0,0,0,0,0\n")
+            + "3,19,2,0.00,3,6,0,0\n";
+
         [Fact]
         public void TrussTypes19And20BraceTheColumnAlike()
         {
-            // a diagonal bar of a second material from node 3 to node 6
-            string braced = Column.Replace("6,2,4,0", "6,3,4,0")
-                .Replace("\n1\n1,3\n10,10,20,0,0,0\n0,0,0,0,0,0\n", "\n2\n1,3\n10,10,20,0,0,0\n0,0,0,0,0,0\n2,5\n100,1,0,0,0,0\n0,0,0,0,0,0\n")
-                + "3,19,2,0.00,3,6,0,0\n";
+            string braced = Braced;
             double[][] h19 = History(Run(Motion(0.1), 1, braced)), h20 = History(Run(Motion(0.1), 1, braced.Replace("3,19,2", "3,20,2")));
             double[][] plain = History(Run(Motion(0.1), 1));
             Assert.Equal(h19.Length, h20.Length);
             for (int i = 0; i < h19.Length; i++)
                 for (int j = 1; j < h19[i].Length; j++) Assert.Equal(h19[i][j], h20[i][j], 9);
             Assert.NotEqual(plain[7][1], h19[7][1], 9);
+        }
+
+        [Fact]
+        public void WithGravityOffInitialStressesAreResetForTheBarToo()
+        {
+            // gravity off (igacc 1): the stresses read for all three elements start at zero
+            var prx = new System.Text.StringBuilder();
+            for (int e = 1; e <= 2; e++) prx.Insert(prx.Length, e + ",-5,-10,1,0,-8\n", 4);
+            string dyn = Braced.Replace("6,3,4,0", "6,3,4,3");
+            var h = new[] { History(Run(Motion(0.1), 1, dyn, prx + "3,0,0,0,0,0\n")), History(Run(Motion(0.1), 1, dyn, prx + "3,0,50,0,0,0\n")) };
+            for (int i = 0; i < h[0].Length; i++) Assert.Equal(h[0][i], h[1][i]);
         }
 
         [Fact]

@@ -208,5 +208,25 @@ namespace Tests
                 Assert.Equal(2.0, nodes[n, 2]);
             }
         }
+    
+        [Fact]
+        public void CrossingsAndWaterPressureFollowTheGeometry()
+        {
+            // a vertical line, x = 1, crosses a line of slope 1 at (1, 1)
+            int index = 0;
+            Mod0.lineint(ref index, out double x0, out double y0, new double[] { 0, 1, 1, 0, 3 }, new double[] { 0, 0, 4, 0, 3 });
+            Assert.NotEqual(1, index);
+            Assert.Equal(1.0, x0, 9);
+            Assert.Equal(1.0, y0, 9);
+
+            // the segment that holds an element's centre sets its pressure, not a later one
+            var w = Opened(TestFiles.NewFolder(), StaticEngineTests.Column);
+            var pp = new double[3];
+            var watbl = new double[101, 3];
+            watbl[0, 1] = -1; watbl[0, 2] = 3; watbl[1, 1] = 1; watbl[1, 2] = 3; watbl[2, 1] = 2; watbl[2, 2] = 0;
+            Mod0.pwp(2, 2, 10, watbl, ref pp, (int[,])Get(w, "ico"), (double[,])Get(w, "nodes"));
+            Assert.Equal(25.0, pp[1], 9);
+            Assert.Equal(15.0, pp[2], 9);
+        }
     }
 }
