@@ -93,6 +93,14 @@ namespace Tests
         }
 
         [Fact]
+        public void ACheckRunWithoutMotionPointsStopsWithItsFilesWritten()
+        {
+            string radix = Run(Motion(0.1).Replace("8,0.01,1", "0,0.01,1"), 1);
+            Assert.Contains("program stops for checking npoint=0", File.ReadAllText(radix + "oud"));
+            Assert.Contains("omeg 1st", File.ReadAllText(radix + "o21"));
+        }
+
+        [Fact]
         public void PowerIterationGivesEveryEigenvectorItFinds()
         {
             // K = diag(1, 4, 9, 16), M = I: eigenvalues 1 and 4 with unit vectors e1 and e2

@@ -401,11 +401,14 @@ namespace VERDSAT_D2D
                     break;
                 }
 
-                // Once the output count passes npoint the loop ends here, as with the istop break,
-                // and the post-shaking and settlement steps below run.
+                // Once the output count passes npoint (only the npoint=0 check run, whose report
+                // damping has closed) the constructor closes the other writers and returns. The
+                // post-shaking and settlement steps below run only when the loop is left by the
+                // istop break.
                 if (nout > npoint)
                 {
-                    break;
+                    fw12.Close(); fw13.Close(); fw9.Close(); out12.Close(); fqcsv.Close();
+                    return;
                 }
                 //*  ---------------- end of static and Newmark-beta ---------------*/
 
