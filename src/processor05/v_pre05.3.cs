@@ -456,9 +456,8 @@ namespace processor05
 				{
 					ichang = System.Math.Min(1, ichang);
 				}
-				frmGeneralpara1.Dispose();
 			}
-			else frmGeneralpara1.Dispose();
+			frmGeneralpara1.Dispose();
 		}
 
 		private void menuFEgrid_Click(object sender, System.EventArgs e)
@@ -482,7 +481,7 @@ namespace processor05
 						DialogResult = MessageBox.Show(
 							"Some of the nodes have been deleted. Confirm changes (YES) or Cancel (No)",
 							"VERSAT-2D MESSAGE", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-						if (DialogResult == DialogResult.No) { nnodes = nnodes0; frmNodes1.Dispose(); return; }
+						if (DialogResult == DialogResult.No) { nnodes = nnodes0; return; }
 						MessageBox.Show("Before further action, perform 1)Sort Nodes; 2)Sort Elements after node deletion!");
 					}
 
@@ -506,16 +505,14 @@ namespace processor05
 						nodes[ic, 1] = (double)frmNodes1.table1.Rows[i - 1][2];
 						nodes[ic, 2] = (double)frmNodes1.table1.Rows[i - 1][3];
 					}
-
-					frmNodes1.Dispose();
 				}
-				else frmNodes1.Dispose();
 			}
 			catch
 			{
 				MessageBox.Show("Function not supported");
 				return;
 			}
+			finally { frmNodes1.Dispose(); }
 		}
 
 		private void menuSetupStatic_Click(object sender, EventArgs e)

@@ -244,11 +244,8 @@ namespace processor05
             frmElementsList frmeleml = new frmElementsList(ne, ietype, imat, pp, ico);
             try
             {
-                if (frmeleml.ShowDialog(this) == DialogResult.OK)
-                {
-                    frmeleml.Dispose();
-                }
-                else frmeleml.Dispose();
+                frmeleml.ShowDialog(this);
+                frmeleml.Dispose();
             }
             catch
             {
