@@ -40,13 +40,13 @@ namespace Tests
             double[] x1 = { 0, 1, -2, 3, 0.5, -1, 2 };
             double[] b = Times(n, x1);
             double tol = 1e-10;
-            S2d05.Class1.dfband(a, b, n, lband, 1, ref tol, 0.0, 0, 0);
+            S2d05.MatrixRoutines.dfband(a, b, n, lband, 1, ref tol, 0.0, 0, 0);
             for (int i = 1; i <= n; i++) Assert.Equal(x1[i], b[i], 10);
             Assert.Equal(1e-10, tol);
 
             double[] x2 = { 0, -3, 0, 1, 1, 2, -0.25 };
             b = Times(n, x2);
-            S2d05.Class1.dfband(a, b, n, lband, 2, ref tol, 0.0, 0, 0);
+            S2d05.MatrixRoutines.dfband(a, b, n, lband, 2, ref tol, 0.0, 0, 0);
             for (int i = 1; i <= n; i++) Assert.Equal(x2[i], b[i], 10);
         }
 
@@ -57,7 +57,7 @@ namespace Tests
             double[] a = Band(n, lband);
             a[1] = -4.0;
             double tol = 1e-8;
-            S2d05.Class1.dfband(a, new double[n + 1], n, lband, 1, ref tol, 0.0, 0, 0);
+            S2d05.MatrixRoutines.dfband(a, new double[n + 1], n, lband, 1, ref tol, 0.0, 0, 0);
             Assert.True(tol <= 0.0, "tol " + tol);
         }
     }

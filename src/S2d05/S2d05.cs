@@ -18,29 +18,29 @@ namespace S2d05 {
         /// <summary>
         /// Element matrix with one-based 16 by 16 storage, matching 16 freedoms per element.
         /// </summary>
-        double[,] s = new double[(int)17, (int)17];
+        double[,] s = new double[17, 17];
 
-        double[] sigm = new double[(int)nemax + 1];
-        double[] pp = new double[(int)nemax + 1];
-        double[] pp0 = new double[(int)nemax + 1];
-        double[,] sigav = new double[(int)nemax, (int)3];
+        double[] sigm = new double[nemax + 1];
+        double[] pp = new double[nemax + 1];
+        double[] pp0 = new double[nemax + 1];
+        double[,] sigav = new double[nemax, 3];
 
 
         /// <summary>
         /// Stresses per Gauss point, four components in one-based columns 1 to 4, all elements
         /// packed in sequence.
         /// </summary>
-        double[,] sig = new double[(int)maxsig + 1, (int)5];
+        double[,] sig = new double[maxsig + 1, 5];
 
-        int[] ix = new int[(int)ixmax + 1];
-        double[] pmast = new double[(int)ixmax + 1];
-        double[] pload = new double[(int)ixmax + 1];
-        double[] q = new double[(int)ixmax + 1];
-        double[] bb = new double[(int)ixmax + 1];
-        double[] dbb = new double[(int)ixmax + 1];
-        double[] ak = new double[(int)maxak + 1];
+        int[] ix = new int[ixmax + 1];
+        double[] pmast = new double[ixmax + 1];
+        double[] pload = new double[ixmax + 1];
+        double[] q = new double[ixmax + 1];
+        double[] bb = new double[ixmax + 1];
+        double[] dbb = new double[ixmax + 1];
+        double[] ak = new double[maxak + 1];
 
-        getElemData[] elemData = new getElemData[(int)nemax + 1];
+        getElemData[] elemData = new getElemData[nemax + 1];
 
         #endregion
 
@@ -103,7 +103,7 @@ namespace S2d05 {
 
                 /* start data read */
 
-                layout((int)maxsig, ref npre, ref istop, ref n_run, ref pp0, data_file, fr4, fw6);
+                layout(maxsig, ref npre, ref istop, ref n_run, ref pp0, data_file, fr4, fw6);
                 if (istop > 0) {
                     fw6.WriteLine("stop={0}", istop);
                     goto endLine;
@@ -229,7 +229,7 @@ namespace S2d05 {
                             int ind = 0;
                             // pmast holds the load vector on entry and the solved increment on
                             // return; ak is factored in place.
-                            Class1.dfband(ak, pmast, nnet, lband, 1, ref cc, dd, ind, 0);
+                            MatrixRoutines.dfband(ak, pmast, nnet, lband, 1, ref cc, dd, ind, 0);
 
                             for (i = 1; i <= nnet; i++) {
                                 // dbb keeps this iteration's increment while bb accumulates the
@@ -279,13 +279,13 @@ namespace S2d05 {
         protected void pload_pp(int nesum, int ilay, int i_run, int niter, StreamWriter fw6) {
             /* modifies pload */
             double small = 0.0001;
-            double[] x1 = new double[(int)9 + 1];
-            double[] y1 = new double[(int)9 + 1];
-            int[] k1 = new int[(int)2 + 1];
+            double[] x1 = new double[9 + 1];
+            double[] y1 = new double[9 + 1];
+            int[] k1 = new int[2 + 1];
             double tl1;
 
             double ywt1 = getModelData.ywt0;
-            double[,] watbl1 = new double[(int)100 + 1, (int)2 + 1];
+            double[,] watbl1 = new double[100 + 1, 2 + 1];
             double[,] ywh = new double[101, 4];
 
             // Water table points are stored one-based in a 101-row array, so more than 100 stops
@@ -461,8 +461,8 @@ namespace S2d05 {
                 for (ii = 1; ii <= getModelData.nl; ii++) {
                     jnod = (int)getModelData.pl[ii, 1];
                     chweit = " ";
-                    for (j = 1; j <= getModelData.nvar[(int)jnod]; j++) {
-                        ij = (getModelData.ndloc[(int)jnod] + j);
+                    for (j = 1; j <= getModelData.nvar[jnod]; j++) {
+                        ij = (getModelData.ndloc[jnod] + j);
                         if (ix[ij] == 0) {
                             chweit += "0.0, ";
                             continue;
@@ -473,7 +473,7 @@ namespace S2d05 {
                         if (getModelData.ywt0 > small) {
                             pload[ix[ij]] = getModelData.pl[ii, j + 1];
                         } else {
-                            pload[ix[ij]] = (double)(getModelData.pl[ii, j + 1] * Math.Min(ilay, (int)getModelData.lstep)) / getModelData.lstep;
+                            pload[ix[ij]] = (double)(getModelData.pl[ii, j + 1] * Math.Min(ilay, getModelData.lstep)) / getModelData.lstep;
                         }
                         chweit = chweit + String.Format("{0:f3}", pload[ix[ij]]) + ",";
 
@@ -571,7 +571,7 @@ namespace S2d05 {
                     pp[ijk] = pp0[ijk] * 1.0;
                 }
                 if (getModelData.ywt0 <= small) {
-                    pp[ijk] = pp0[ijk] * Math.Min(ilay, (int)getModelData.lwstep) / getModelData.lwstep;
+                    pp[ijk] = pp0[ijk] * Math.Min(ilay, getModelData.lwstep) / getModelData.lwstep;
                 }
             }
         } /* end subroutine pload (pp)  */
@@ -692,7 +692,7 @@ namespace S2d05 {
                 // 0 and 10 use 8, 3 and 4 use 6 nodes. Later checks override earlier ones.
                 i1 = 4;
                 int ietypj = getModelData.netype[j];
-                int mgroj = getModelData.mgroup[(int)getModelData.nmtype[j]];
+                int mgroj = getModelData.mgroup[getModelData.nmtype[j]];
                 if (mgroj == 5) {
                     i1 = 2;
                 }
@@ -709,12 +709,12 @@ namespace S2d05 {
 
                 for (k = 1; k <= i1; k++) {
                     // m is set once per k from connectivity; n walks that node's freedoms.
-                    for (m = getModelData.ico[(int)j, (int)k], n = 1; n <= (getModelData.nvar[(int)m]); n++) {
-                        int a = getModelData.ndloc[(int)m] + n;
+                    for (m = getModelData.ico[j, k], n = 1; n <= (getModelData.nvar[m]); n++) {
+                        int a = getModelData.ndloc[m] + n;
                         // A freedom is active only if it is free in jx and belongs to an active
                         // element; fixed freedoms stay zero.
-                        if (getModelData.jx[(int)a] != 0) {
-                            ix[(int)a] = 1;
+                        if (getModelData.jx[a] != 0) {
+                            ix[a] = 1;
                         }
                     }
                 }
@@ -724,9 +724,9 @@ namespace S2d05 {
 
             // Renumbers active freedoms consecutively; e.g. flags 1,0,1 become 1,0,2 and nnet 2.
             for (m = 1; m <= getModelData.nmat; m++) {
-                nnet = nnet + ix[(int)m];
-                if (ix[(int)m] != 0) {
-                    ix[(int)m] = nnet;
+                nnet = nnet + ix[m];
+                if (ix[m] != 0) {
+                    ix[m] = nnet;
                 }
             }
         }
@@ -770,7 +770,7 @@ namespace S2d05 {
                 i = getModelData.ielexc[i1];
                 k = 4;
                 nn1 = getModelData.netype[i];
-                int mat1 = getModelData.mgroup[(int)getModelData.nmtype[i]];
+                int mat1 = getModelData.mgroup[getModelData.nmtype[i]];
                 if (mat1 == 5) {
                     k = 2;
                 }
@@ -786,9 +786,9 @@ namespace S2d05 {
                 }
 
                 for (m = 1; m <= k; m++) {
-                    for (j = getModelData.ico[i, m], n = 1; n <= (getModelData.nvar[(int)j]); n++) {
-                        int d = getModelData.ndloc[(int)j] + n;
-                        if (getModelData.jx[(int)d] != 0) {
+                    for (j = getModelData.ico[i, m], n = 1; n <= (getModelData.nvar[j]); n++) {
+                        int d = getModelData.ndloc[j] + n;
+                        if (getModelData.jx[d] != 0) {
                             ix[d] = 1;
                         }
                     }
@@ -798,8 +798,8 @@ namespace S2d05 {
             nnet = 0;
 
             for (i = 1; i <= getModelData.nmat; i++) {
-                nnet = nnet + ix[(int)i];
-                if (ix[(int)i] != 0)
+                nnet = nnet + ix[i];
+                if (ix[i] != 0)
                     ix[i] = nnet;
             }
         } //end fixexc
@@ -856,23 +856,23 @@ namespace S2d05 {
             for (i = 1; i <= getModelData.nnodes; i++) {
                 m1[1] = 1; m1[2] = 1; m1[3] = 1;
                 n = 0; p = 0;
-                if (getModelData.nvar[(int)i] == 3) {
+                if (getModelData.nvar[i] == 3) {
                     n = 4;
-                    if (getModelData.jx[getModelData.ndloc[(int)i] + 1] == 0) {
+                    if (getModelData.jx[getModelData.ndloc[i] + 1] == 0) {
                         m1[1] = 0;
                     }
-                    if (getModelData.jx[getModelData.ndloc[(int)i] + 2] == 0) {
+                    if (getModelData.jx[getModelData.ndloc[i] + 2] == 0) {
                         m1[2] = 0;
                     }
-                    if (getModelData.jx[getModelData.ndloc[(int)i] + 3] == 0) {
+                    if (getModelData.jx[getModelData.ndloc[i] + 3] == 0) {
                         m1[3] = 0;
                     }
                 } else {
                     n = 2;
-                    if (getModelData.jx[getModelData.ndloc[(int)i] + 1] == 0) {
+                    if (getModelData.jx[getModelData.ndloc[i] + 1] == 0) {
                         m1[1] = 0;
                     }
-                    if (getModelData.jx[getModelData.ndloc[(int)i] + 2] == 0) {
+                    if (getModelData.jx[getModelData.ndloc[i] + 2] == 0) {
                         m1[2] = 0;
                     }
                 }
@@ -893,10 +893,10 @@ namespace S2d05 {
             for (m = 1; m <= getModelData.ne; m++) {
                 n = getModelData.ielexc[m];
                 if (getModelData.nnodel == 4) {
-                    fw18.WriteLine("{0},{1},{2},{3:f2},{4},{5},{6},{7}", m, getModelData.netype[n], (int)getModelData.nmtype[n], pp0[n],
+                    fw18.WriteLine("{0},{1},{2},{3:f2},{4},{5},{6},{7}", m, getModelData.netype[n], getModelData.nmtype[n], pp0[n],
                         getModelData.ico[n, 1], getModelData.ico[n, 2], getModelData.ico[n, 3], getModelData.ico[n, 4]);
                 } else {
-                    fw18.WriteLine("{0},{1},{2},{3:f2},{4},{5},{6},{7},{8},{9},{10},{11}", m, getModelData.netype[n], (int)getModelData.nmtype[n], pp0[n],
+                    fw18.WriteLine("{0},{1},{2},{3:f2},{4},{5},{6},{7},{8},{9},{10},{11}", m, getModelData.netype[n], getModelData.nmtype[n], pp0[n],
                         getModelData.ico[n, 1], getModelData.ico[n, 2], getModelData.ico[n, 3], getModelData.ico[n, 4],
                         getModelData.ico[n, 5], getModelData.ico[n, 6], getModelData.ico[n, 7], getModelData.ico[n, 8]);
                 }
@@ -978,7 +978,7 @@ namespace S2d05 {
          * of the values of effective stresses and shear for the FOS calculates */
         protected void output(int ilay, int nesum, int nnet, String filename, StreamWriter fw6) {
             double u1 = 0.0f, v1 = 0.0, r3 = 0.0, u2 = 0.0f, v2 = 0.0f, r4 = 0.0f;
-            double[] ss = new double[(int)4 + 1];
+            double[] ss = new double[4 + 1];
             int nn_type;
             int j1 = 0;
 
@@ -1041,7 +1041,7 @@ namespace S2d05 {
                 for (j = 1; j <= igau; j++) {
                     iiij++;
                     for (iuv = 1; iuv <= 4; iuv++) {
-                        ss[iuv] = ss[iuv] + sig[iiij, iuv] / (double)igau;
+                        ss[iuv] = ss[iuv] + sig[iiij, iuv] / igau;
                     }
                 }
 
@@ -1063,8 +1063,8 @@ namespace S2d05 {
                 // Material type 3 takes strength from cohesion and friction, with the
                 // degree-to-radian factor, at the mean in-plane stress; others use taum0.
                 if (nn_type == 3) {
-                    double phi2 = getModelData.emat[(int)getModelData.nmtype[ii], 8] * 0.017453292;
-                    double c2 = getModelData.emat[(int)getModelData.nmtype[ii], 7];
+                    double phi2 = getModelData.emat[getModelData.nmtype[ii], 8] * 0.017453292;
+                    double c2 = getModelData.emat[getModelData.nmtype[ii], 7];
 
                     su = c2 * Math.Cos(phi2) - (sxx + szz) * 0.5d * Math.Sin(phi2);
                 } else {
@@ -1105,7 +1105,7 @@ namespace S2d05 {
                         }
                     }
                     FemRoutines.bliso(0.0f, 0.0f, elemData[ii].xx, elemData[ii].yy, ref sp, ref v);
-                    Class1.dmulv1(v, d1, s_strainxyz, 3, 16);
+                    MatrixRoutines.dmulv1(v, d1, s_strainxyz, 3, 16);
                     c = 100.0d * s_strainxyz[3];
                 }
 

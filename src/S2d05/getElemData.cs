@@ -328,8 +328,8 @@ for(int intg = 1; intg <= ngauss; intg++){       /* do for each gauss point */
 
  //  Below are  B^t D B  where  B is an input and the transposes are taken in the subroutines.
 
- Class1.dmult0(b,d,c,3,nsize,3);  
- Class1.dmult1(c,b,st,nsize,3,nsize);
+ MatrixRoutines.dmult0(b,d,c,3,nsize,3);  
+ MatrixRoutines.dmult1(c,b,st,nsize,3,nsize);
  
 	for(int i = 1; i <= nsize; i++) {
 		for(int j = 1; j <= nsize; j++) {
@@ -580,8 +580,8 @@ for(int i = 1; i <= nsize; i++){
          ptt[i]   =    pelem[i];
          pdd[i]   =    pelem1[i];
 		}
- Class1.dmulv1(b,ptt,eps,3,nsize);
- Class1.dmulv1(b,pdd,deps,3,nsize);
+ MatrixRoutines.dmulv1(b,ptt,eps,3,nsize);
+ MatrixRoutines.dmulv1(b,pdd,deps,3,nsize);
 }
 private void  estress(int niter,int ichang,int iopt,int nngaus,double[,] b,double[] deps,ref double[,] sig,
  StreamWriter fw6)
@@ -719,7 +719,7 @@ private void forc1d(int iel,int nngaus,ref double[,] sig)
 	    sige[2] = 0.0;
 	    sige[3] = 0.0;
 	    FemRoutines.trussg(iel,xx,yy,ref tr1,ref ddl);
-     Class1.dmulv1(tr1,pelem1,p17,nsize,nsize);
+     MatrixRoutines.dmulv1(tr1,pelem1,p17,nsize,nsize);
      // Axial stress from the change in axial displacement over the length ddl, using the local
      // nodes 2 and 4 after transformation.
      sige[2]  = bulkm*(p17[4]-p17[2])/ddl;
@@ -803,8 +803,8 @@ FemRoutines.beam1g(1, xx, yy, ref area1, ref tr2);   /* transformation stiffness
 
   		// The stiffness is built in local axes, then turned to global axes by the transformation
   		// on both sides.
-  		Class1.dmult0(tr2,s0,s1,6,6,6);
-  		Class1.dmult1(s1,tr2,s0,6,6,6);
+  		MatrixRoutines.dmult0(tr2,s0,s1,6,6,6);
+  		MatrixRoutines.dmult1(s1,tr2,s0,6,6,6);
 
   for(int i = 1;i <= 6;i++)for(int j = 1;j <= 6;j++)s[i,j] = s0[i,j];
 
@@ -826,8 +826,8 @@ private void truss(int iel,double[,] s)
  	s[2,4] = -s[2,2];
  	s[4,2] = -s[4,4];
 
- Class1.dmult0(tr1,s,st,nsize,nsize,nsize);
- Class1.dmult1(st,tr1,s,nsize,nsize,nsize);
+ MatrixRoutines.dmult0(tr1,s,st,nsize,nsize,nsize);
+ MatrixRoutines.dmult1(st,tr1,s,nsize,nsize,nsize);
  
  	    }  /* end truss*/
 

@@ -332,7 +332,7 @@ using System.IO;
                     }
                     dbmult(b, ev, ref ev3, n, nb);
                     //c = Solve matrix = u
-                    S2d05.Class1.dfband(a, ev3, n, lband, ivmin, ref tmin, det, ierr, lband0);
+                    S2d05.MatrixRoutines.dfband(a, ev3, n, lband, ivmin, ref tmin, det, ierr, lband0);
                     // After the first call dfband reuses the factorization and only does the
                     // forward and back solve.
                     ivmin = 2;

@@ -310,8 +310,8 @@ namespace VERDSAT_D2D
                 FemRoutines.bliso(es, et, xx, yy, ref det, ref b);
                 // GAUSSIAN QUADRATURE
                 wj = 1.0;
-                Class1.dmult0(b, d, c, 3, 8, 3);
-                Class1.dmult1(c, b, st, 8, 3, 8);
+                MatrixRoutines.dmult0(b, d, c, 3, 8, 3);
+                MatrixRoutines.dmult1(c, b, st, 8, 3, 8);
                 for (int i = 1; i <= 8; i++) // 55
                 {
                     for (int j = 1; j <= 8; j++) // 55
@@ -587,7 +587,7 @@ namespace VERDSAT_D2D
             gamold = strn1_15; // gamold
             es = xi1[0]; et = yi1[0];
             FemRoutines.bliso(es, et, xx, yy, ref det, ref b);
-            Class1.dmulv1(b, pelem0, eps, 3, 8);
+            MatrixRoutines.dmulv1(b, pelem0, eps, 3, 8);
             gamnew = eps[3];
             strn1_15 = eps[3];
         }//eStrain0
@@ -603,7 +603,7 @@ namespace VERDSAT_D2D
             es = xi1[k];
             et = yi1[k];
             FemRoutines.bliso(es, et, xx, yy, ref det, ref b);
-            Class1.dmulv1(b, pelem0, epsg, 3, 8);
+            MatrixRoutines.dmulv1(b, pelem0, epsg, 3, 8);
             for (int i = 1; i <= nj; i++)
             {
                 int j = (k - 1) * nj + i;
@@ -796,8 +796,8 @@ namespace VERDSAT_D2D
             s0[3, 6] = -bulkm / ddl; //primary
             s0[6, 3] = -bulkm / ddl; //primary
 
-            Class1.dmult0(tr2, s0, s1, 6, 6, 6);
-            Class1.dmult1(s1, tr2, s0, 6, 6, 6);
+            MatrixRoutines.dmult0(tr2, s0, s1, 6, 6, 6);
+            MatrixRoutines.dmult1(s1, tr2, s0, 6, 6, 6);
 
             for (int i = 1; i <= 6; i++)
                 for (int j = 1; j <= 6; j++)
@@ -829,8 +829,8 @@ namespace VERDSAT_D2D
             s[4, 4] = bulkm / ddl;
             s[2, 4] = -s[2, 2];
             s[4, 2] = -s[4, 4];  // adding more nonzeros !!  
-            Class1.dmult0(tr1, s, st, 6, 6, 6);
-            Class1.dmult1(st, tr1, s, 6, 6, 6);
+            MatrixRoutines.dmult0(tr1, s, st, 6, 6, 6);
+            MatrixRoutines.dmult1(st, tr1, s, 6, 6, 6);
             double dens = unitw * area * ddl / gacce;
             pelem0[1] = 0.5 * dens;
             pelem0[3] = 0.5 * dens;
@@ -1036,8 +1036,8 @@ namespace VERDSAT_D2D
                             pele[j1] = pele[j1] + b[k1, j1] * sigpg[k1] * det * wi * wj;
                         }
                     }
-                    Class1.dmult0(b, d, c, 3, 8, 3);
-                    Class1.dmult1(c, b, st, 8, 3, 8);
+                    MatrixRoutines.dmult0(b, d, c, 3, 8, 3);
+                    MatrixRoutines.dmult1(c, b, st, 8, 3, 8);
                     for (int j1 = 1; j1 <= 8; j1++) //original loop
                         for (int k1 = 1; k1 <= 8; k1++)
                             s[j1, k1] = s[j1, k1] + wi * wj * st[j1, k1] * det;

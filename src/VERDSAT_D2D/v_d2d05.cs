@@ -312,7 +312,7 @@ namespace VERDSAT_D2D
                 double
                     alin = 1.0e-08;
                 det = 0;
-                S2d05.Class1.dfband(ak, pmast, nnet, lband, 1, ref alin, det, jexp, 0); /* Gauss elim., S2d05 computed [n x n x band] simultaneous equations */
+                S2d05.MatrixRoutines.dfband(ak, pmast, nnet, lband, 1, ref alin, det, jexp, 0); /* Gauss elim., S2d05 computed [n x n x band] simultaneous equations */
 
                 wilson(1, mop, niter, lband, wtime, dt);
 
@@ -1653,7 +1653,7 @@ namespace VERDSAT_D2D
                 /* -------------------------------------------------------------------*/
                 double alin = 1.0e-08;
                 if (nbf != 4)
-                    S2d05.Class1.dfband(ak, pmast, nnet, lband, 1, ref alin, det, jexp, 0); /* Gauss elim., S2d05 computed [k x k x band] simultaneous equations */
+                    S2d05.MatrixRoutines.dfband(ak, pmast, nnet, lband, 1, ref alin, det, jexp, 0); /* Gauss elim., S2d05 computed [k x k x band] simultaneous equations */
                 else if (nbf == 4)
                 {
                     // With a viscous base the load is gathered into the reduced numbering jx,
@@ -1670,7 +1670,7 @@ namespace VERDSAT_D2D
                         }
                     }
 
-                    S2d05.Class1.dfband(ak0, pmast, nnet0, lband, 1, ref alin, det, jexp, 0);
+                    S2d05.MatrixRoutines.dfband(ak0, pmast, nnet0, lband, 1, ref alin, det, jexp, 0);
 
                     // Only the entries for mapped DOFs are copied back after this clear.
                     // Viscous-base DOFs get a zero increment.
@@ -1801,7 +1801,7 @@ namespace VERDSAT_D2D
             }
 
             double alin = 1.0e-08;
-            S2d05.Class1.dfband(ak, pmast, nnet, lband, 1, ref alin, det, jexp, 0); /* Gauss elim., S2d05 computed [k x k x band] simultaneous equations */
+            S2d05.MatrixRoutines.dfband(ak, pmast, nnet, lband, 1, ref alin, det, jexp, 0); /* Gauss elim., S2d05 computed [k x k x band] simultaneous equations */
 
             fw6.WriteLine("     ");
             fw6.WriteLine("     ");

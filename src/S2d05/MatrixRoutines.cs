@@ -6,7 +6,7 @@ namespace S2d05
 	/// Matrix products and the symmetric banded equation solver used by both engines.
 	/// All arrays are one-based (index 0 unused); results overwrite the output array.
 	/// </summary>
-	class Class1
+	class MatrixRoutines
 	{
 		/// <summary>c (m x n) = transpose(a) * b, a being l x m and b l x n.</summary>
 		public static void dmult0(double[,] a, double[,] b, double[,] c, int l, int m, int n)
