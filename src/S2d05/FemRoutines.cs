@@ -8,7 +8,6 @@ namespace S2d05
 		//		=== Mohr-Coulomb failure prism =====
 		//		==================================
 
-		[STAThread]
 		public static double yld_mcd(int imodel, double frict, double strj1)
 		{
 			//		--- determines the biaxial yield intercept for the Drucker-Prager/Mohr-Coul
@@ -41,7 +40,7 @@ namespace S2d05
 
 
 		/// <summary>
-		/// Clips tensile normal stresses at twice1p4 and then scales the in-plane stress back
+		/// Clips tensile normal stresses at tensionCutoff and then scales the in-plane stress back
 		/// toward the yield surface. Arrays are 1-based: [1] and [2] are in-plane normals, [3] is
 		/// shear, [4] is the out-of-plane normal.
 		/// </summary>
@@ -53,10 +52,10 @@ namespace S2d05
 			int i;
 			double[] aa1 = new double[5];
 			double[] flowa = new double[5];
-			double cfri, tension;
+			double cfri, ratio;
 			double denum = 0.01;
-			double twice1p4 = 0.0;
-			double yjunk = 0.0;
+			double tensionCutoff = 0.0;
+			double yield = 0.0;
 			for (i = 1; i <= 4; i++)
 			{
 				aa1[i] = sige[i];
@@ -64,12 +63,12 @@ namespace S2d05
 			double unid1, unid2;
 			unid1 = 0.0;
 			unid2 = 0.0;
-			// For imodel 4, twice1p4 stays 0, so any positive in-plane normal stress is cut to
+			// For imodel 4, tensionCutoff stays 0, so any positive in-plane normal stress is cut to
 			// zero.
-			if (imodel == 1 || imodel == 2) twice1p4 = uniyld;
-			if (imodel == 3) twice1p4 = uniyld / Math.Cos(frict * 0.017453292);
-			if (aa1[1] > twice1p4) { unid1 = aa1[1] - twice1p4; aa1[1] = twice1p4; }
-			if (aa1[2] > twice1p4) { unid2 = aa1[2] - twice1p4; aa1[2] = twice1p4; }
+			if (imodel == 1 || imodel == 2) tensionCutoff = uniyld;
+			if (imodel == 3) tensionCutoff = uniyld / Math.Cos(frict * 0.017453292);
+			if (aa1[1] > tensionCutoff) { unid1 = aa1[1] - tensionCutoff; aa1[1] = tensionCutoff; }
+			if (aa1[2] > tensionCutoff) { unid2 = aa1[2] - tensionCutoff; aa1[2] = tensionCutoff; }
 			// The clipped excess, times emu, is moved into component 4 so that the out-of-plane
 			// stress reflects the release.
 			if (unid1 > 0.0 || unid2 > 0.0)
@@ -84,11 +83,11 @@ namespace S2d05
 			}
 			//		=== now find the scaling factor and scale the stresses downwards
 			double sm = (aa1[1] + aa1[2] + aa1[4]) / 3.0;
-			flvect(1, imodel, aa1, frict, ref flowa, ref yjunk);
+			flvect(1, imodel, aa1, frict, ref flowa, ref yield);
 			double target = uniyld - yld_mcd(imodel, frict, sm);
 			// f and target both have the same pressure term removed, so only the deviatoric parts
 			// are compared.
-			double f = yjunk - yld_mcd(imodel, frict, sm);
+			double f = yield - yld_mcd(imodel, frict, sm);
 			//			=== check for small dif. between yield condition and
 			//			=== to avoid division by zero. f could be 0, if stresses are the same
 			//			=== within 0.001
@@ -96,22 +95,21 @@ namespace S2d05
 			{
 				// The ratio is clamped to [0,1], so stresses are only ever shrunk, never amplified
 				// or flipped.
-				tension = target / f;
-				if (tension < 0.0) tension = 0.0;
-				if (tension > 1.0) tension = 1.0;
+				ratio = target / f;
+				if (ratio < 0.0) ratio = 0.0;
+				if (ratio > 1.0) ratio = 1.0;
 				// the following calculation ensures that the we do not
 				// invert the order of magnitude of the principal stresses; and
 				// and scaling for all stress components
 				cfri = 0.5;
 				// dum holds the new aa1[2] because aa1[1] is overwritten before it could be used.
-				// This keeps the sum aa1[1]+aa1[2] and scales the difference by tension. Example:
-				// 10 and 2 with tension 0.5 become 8 and 4; the sum stays 12 and the difference
+				// This keeps the sum aa1[1]+aa1[2] and scales the difference by ratio. Example:
+				// 10 and 2 with ratio 0.5 become 8 and 4; the sum stays 12 and the difference
 				// drops from 8 to 4.
-				double dum = cfri * ((1.0 - tension) * aa1[1] + (1.0 + tension) * aa1[2]);
-				aa1[1] = cfri * ((1.0 + tension) * aa1[1] + (1.0 - tension) * aa1[2]);
+				double dum = cfri * ((1.0 - ratio) * aa1[1] + (1.0 + ratio) * aa1[2]);
+				aa1[1] = cfri * ((1.0 + ratio) * aa1[1] + (1.0 - ratio) * aa1[2]);
 				aa1[2] = dum;
-				aa1[3] = aa1[3] * tension;
-				aa1[4] = aa1[4];
+				aa1[3] = aa1[3] * ratio;
 			}
 			for (int i2 = 1; i2 <= 4; i2++)
 			{

@@ -38,13 +38,13 @@ public class setRuns
     public ushort lstep;
     public ushort lwstep;
     public ushort ne_exc;
-    public ushort[] ie2 = new ushort[501 + 9]; // nine more slots for the echo's last row of ten
-    public ushort[] nadd = new ushort[201];
-    public float[,] pl = new float[1001, 5]; // maxnl =1000
-    public float[,] watbl = new float[101, 4];
+    public ushort[] ie2 = new ushort[maxie2 + 1 + 9]; // nine more slots for the echo's last row of ten
+    public ushort[] nadd = new ushort[nlaymax + 1];
+    public float[,] pl = new float[maxnl + 1, 5];
+    public float[,] watbl = new float[maxwt + 1, 4];
     // emat : materialproperties
-    public float[,] emat = new float[301, 16];
-    public ushort[] mgroup = new ushort[301];
+    public float[,] emat = new float[nmmax + 1, 16];
+    public ushort[] mgroup = new ushort[nmmax + 1];
 
 
     /// <summary>
@@ -158,7 +158,7 @@ public class setRuns
                         pl[il, 4] = float.Parse(values[3]);
                         // The node number is kept as a float in column 1, next to the load
                         // components.
-                        pl[il, 1] = (float)node;
+                        pl[il, 1] = node;
                         fw6.WriteLine("    {0}    {1:f4} {2:f4} {3:f4}", node, pl[il, 2], pl[il, 3], pl[il, 4]);
                     }
                     continue;
