@@ -100,9 +100,6 @@ namespace S2d05 {
 			for (int i=0; i<ntnode.Length; i=i+1) {
 				ntnode[i] = 0;
 			}
-			for (int i=0; i<ntnode.Length; i=i+1) {
-				ntnode[i] = 0;
-			}
 			for (int i=0; i<nvar.Length; i=i+1) {
 				nvar[i] = 0;
 			}
@@ -173,9 +170,9 @@ namespace S2d05 {
 
 		str1 = fr5.ReadLine();
 		var words3 = str1.Split(delimiterChars, 3);
-		itermx = ushort.Parse((words3[0]));
-		rsload = float.Parse((words3[1]));
-		imsh = ushort.Parse((words3[2]));
+		itermx = ushort.Parse(words3[0]);
+		rsload = float.Parse(words3[1]);
+		imsh = ushort.Parse(words3[2]);
 
 		fw6.WriteLine("  ");
 		fw6.WriteLine("      {0}", hdr);
@@ -189,16 +186,16 @@ namespace S2d05 {
 		if(ichang==1) fw6.WriteLine("     ichang=1:  elastic non-linear analysis");
 		fw6.WriteLine("  ");
 
-		FileStream JK = null;
+		FileStream fs7 = null;
 		try {
-			JK = new FileStream(filename +"oug", FileMode.Create, FileAccess.Write);
+			fs7 = new FileStream(filename +"oug", FileMode.Create, FileAccess.Write);
 		}
 		catch (Exception p) {
 			fw6.WriteLine("{0}", p);
 			fw6.Close();
 			throw;
 		}
-		StreamWriter fw7 = new StreamWriter(JK);
+		StreamWriter fw7 = new StreamWriter(fs7);
 		try {
 			
 		fw6.WriteLine("     total number of nodes               {0:f0}", nnodes);
@@ -265,7 +262,6 @@ namespace S2d05 {
 				ushort k = (ushort) (ndloc[nn] + j);
 				jx[k]=ix1[j];
 				if(jx[k]<0) jx[k]=(ushort) (nnet + jx[j] + 1);
-				if(jx[k]==0) jx[k]=0;
 				// A positive code becomes the next equation number, counted in node input order.
 				// Code 0 stays 0, so that unknown gets no equation.
 				if(jx[k]>0) {
@@ -397,16 +393,16 @@ namespace S2d05 {
 		fw6.WriteLine(" ielexc elem  averaged (sig x  sig-y    sig-m)  ");
 		fw6.WriteLine("  -----------------------------------------------------");
 		j1 = 0; j2 = 0;
-		FileStream JK = null;
+		FileStream fs7 = null;
 		try {
-			JK = new FileStream(filename +"prx", FileMode.Open, FileAccess.Read);
+			fs7 = new FileStream(filename +"prx", FileMode.Open, FileAccess.Read);
 		}
 		catch (Exception p) {
 			fw6.WriteLine("{0}", p);
 			fw6.Close();
 			throw;
 		}
-		StreamReader fr12 = new StreamReader(JK);
+		StreamReader fr12 = new StreamReader(fs7);
 		
 		for(ushort n=1; n<=npre; n++) {
 			nngaus = 0;
