@@ -133,10 +133,10 @@ namespace S2d05 {
                     for (k = 1; k <= nstep; k++) {
                         // loop 13  /* start of load increment */
                         for (m = 0; m < bb.Length; m++) {
-                            bb[m] = 0.0f;
+                            bb[m] = 0.0;
                         }
                         for (n = 0; n < dbb.Length; n++) {
-                            dbb[n] = 0.0f;
+                            dbb[n] = 0.0;
                         }
 
                         // Displacements q are indexed by the current equation numbering, which
@@ -151,7 +151,7 @@ namespace S2d05 {
                         // q must be cleared before the copy back, otherwise freedoms dropped by
                         // renumbering would keep old values.
                         for (t = 0; t < q.Length; t++) {
-                            q[t] = 0.0f;
+                            q[t] = 0.0;
                         }
 
                         fixadj(k, ref nnet, ref nesum, fw6);
@@ -166,7 +166,7 @@ namespace S2d05 {
                         // dbb was only a transfer buffer here and is cleared before it is reused
                         // for increments.
                         for (ij = 0; ij < dbb.Length; ij++) {
-                            dbb[ij] = 0.0f;
+                            dbb[ij] = 0.0;
                         }
 
                         // Element objects are rebuilt every step because ix numbering may change
@@ -197,13 +197,13 @@ namespace S2d05 {
                             // ak, pload and pmast are rebuilt from scratch every iteration;
                             // element assembly adds into them, so stale values would double count.
                             for (i = 0; i <= maxak; i++) {
-                                ak[i] = 0.0f;
+                                ak[i] = 0.0;
                             }
                             for (ij = 0; ij < pload.Length; ij++) {
-                                pload[ij] = 0.0f;
+                                pload[ij] = 0.0;
                             }
                             for (m = 0; m < pmast.Length; m++) {
-                                pmast[m] = 0.0f;
+                                pmast[m] = 0.0;
                             }
 
                             // pload_pp must run before element assembly since it fills pload and
@@ -395,7 +395,7 @@ namespace S2d05 {
                 for (i1 = 1; i1 <= nesum; i1++) {
                     // Pore pressures of active elements are cleared and recomputed from the water
                     // table below.
-                    pp0[getModelData.ielexc[i1]] = 0.0f;
+                    pp0[getModelData.ielexc[i1]] = 0.0;
                 }
 
                 for (j1 = 1; j1 <= getModelData.nl; j1++) {
@@ -500,7 +500,7 @@ namespace S2d05 {
                     if (pp0[ixelem] >= 0.0d) {
                         continue;
                     }
-                    pp0[ixelem] = 0.0f;
+                    pp0[ixelem] = 0.0;
                     continue;
                 }
                 // Only elements with no preset pore pressure get one from a water table of at
@@ -683,8 +683,8 @@ namespace S2d05 {
 
             for (i = 1; i <= getModelData.nmat; i++) {
                 ix[i] = 0;
-                bb[i] = 0.0f;
-                pmast[i] = 0.0f;
+                bb[i] = 0.0;
+                pmast[i] = 0.0;
             }
 
             for (j = 1; j <= nesum; j++) {
@@ -756,13 +756,13 @@ namespace S2d05 {
                 ix[i] = 0;
             }
             for (m = 0; m < bb.Length; m++) {
-                bb[m] = 0.0f;
+                bb[m] = 0.0;
             }
             for (n = 0; n < pload.Length; n++) {
-                pload[n] = 0.0f;
+                pload[n] = 0.0;
             }
             for (j = 0; j < pmast.Length; j++) {
-                pmast[j] = 0.0f;
+                pmast[j] = 0.0;
             }
 
             int nn1;
@@ -953,7 +953,7 @@ namespace S2d05 {
              *          2 (after isbval), incorporate displacement constraints.
              */
             for (int k = 0; k<pmast.Length; k++) {
-                pmast[k] = 0.0f;
+                pmast[k] = 0.0;
             }
 
             nngaus = 0;
@@ -977,7 +977,7 @@ namespace S2d05 {
         /* the changes with pp and the actual gwt is because of the way i keep trak 
          * of the values of effective stresses and shear for the FOS calculates */
         protected void output(int ilay, int nesum, int nnet, String filename, StreamWriter fw6) {
-            double u1 = 0.0f, v1 = 0.0, r3 = 0.0, u2 = 0.0f, v2 = 0.0f, r4 = 0.0f;
+            double u1 = 0.0, v1 = 0.0, r3 = 0.0, u2 = 0.0, v2 = 0.0, r4 = 0.0;
             double[] ss = new double[4 + 1];
             int nn_type;
             int j1 = 0;
@@ -1034,7 +1034,7 @@ namespace S2d05 {
                 int imtyg1 = elemData[ii].imtypg;
                 igau = elemData[ii].ngauss;
                 for (k2 = 0; k2 < ss.Length; k2++) {
-                    ss[k2] = 0.0f;
+                    ss[k2] = 0.0;
                 }
                 // Element stress is the mean over its Gauss points; iiij walks sig in the same
                 // order as element assembly.
@@ -1084,17 +1084,17 @@ namespace S2d05 {
                 // label 8
 
                 double[,] v = new double[4,17];
-                double sp = 0.0f;
-                double c = 0.0f;
+                double sp = 0.0;
+                double c = 0.0;
                 double[] s_strainxyz = new double[5];
                 double[] d1 = new double[17];
 
                 for (int i4 = 1; i4 <= 3; i4++) {
-                    s_strainxyz[i4] = 0.0f;
+                    s_strainxyz[i4] = 0.0;
                 }
 
                 for (int ii1 = 1; ii1 <= 16; ii1++) {
-                    d1[ii1] = 0.0f;
+                    d1[ii1] = 0.0;
                 }
 
                 // Shear strain percent is only computed for element type 5; others print zero.
@@ -1104,7 +1104,7 @@ namespace S2d05 {
                             d1[jj] = q[elemData[ii].lix[jj]];
                         }
                     }
-                    FemRoutines.bliso(0.0f, 0.0f, elemData[ii].xx, elemData[ii].yy, ref sp, ref v);
+                    FemRoutines.bliso(0.0, 0.0, elemData[ii].xx, elemData[ii].yy, ref sp, ref v);
                     MatrixRoutines.dmulv1(v, d1, s_strainxyz, 3, 16);
                     c = 100.0d * s_strainxyz[3];
                 }
@@ -1180,7 +1180,7 @@ namespace S2d05 {
         protected void updisp(int kk, ref int ivar, ref double dispx, ref double rotxy, 
                             ref double dispy, ref double ddispx, ref double ddispy) {
             /* updates nodal deformations */
-            dispx = 0.0f; ddispx = 0.0f; rotxy = 0.0f; dispy = 0.0f; ddispy = 0.0f;
+            dispx = 0.0; ddispx = 0.0; rotxy = 0.0; dispy = 0.0; ddispy = 0.0;
 
             // ndloc holds the offset just before a node's first freedom, so its freedoms are
             // ndloc+1 onward.
@@ -1255,7 +1255,7 @@ namespace S2d05 {
 
             // With no applied load the ratio would divide by zero; njudge stays 1 and the loop
             // then runs to itermx unless a later call exits early.
-            if (pload1 == 0.0f) {
+            if (pload1 == 0.0) {
                 return;
             }
 

@@ -27,31 +27,31 @@ namespace S2d05 {
 		/*  integration point parameters   up
 		   numerical integration coefficients  */ 
 		private static float[] xi1 = new float[]
-		{0F, (float)-0.57735026, (float)-0.57735026, (float)0.57735026, (float)0.57735026 };
+		{0F, -0.57735026F, -0.57735026F, 0.57735026F, 0.57735026F };
 		private static float[] yi1 = new float[]
-		{0F, (float)-0.57735026, (float)0.57735026, (float)-0.57735026, (float)0.57735026 };
+		{0F, -0.57735026F, 0.57735026F, -0.57735026F, 0.57735026F };
 		private static float[] w1 = new float[]{0F, 1F, 1F, 1F, 1F };
 		private static float[] xi2 = new float[]
-		{0F, (float)-0.7745967, (float)-0.7745967, (float)-0.7745967,  0F,  0F,  0F,
- (float)0.7745967,  (float)0.7745967,  (float)0.7745967 };
+		{0F, -0.7745967F, -0.7745967F, -0.7745967F,  0F,  0F,  0F,
+ 0.7745967F,  0.7745967F,  0.7745967F };
 		private static float[] yi2 = new float[]
-		{0F, (float)-0.7745967,  0F,  (float)0.7745967,
+		{0F, -0.7745967F,  0F,  0.7745967F,
  
- (float)-0.7745967,  0F,  (float)0.7745967,
+ -0.7745967F,  0F,  0.7745967F,
  
- (float)-0.7745967,  0F,  (float)0.7745967 };
+ -0.7745967F,  0F,  0.7745967F };
 		private static float[] w2 = new float[]
-		{0F, (float)0.30864197,  (float)0.49382716,  (float)0.30864197,  (float)0.49382716,  (float)0.79012346,  (float)0.49382716,  (float)0.30864197,  (float)0.49382716,  (float)0.30864197 };
+		{0F, 0.30864197F,  0.49382716F,  0.30864197F,  0.49382716F,  0.79012346F,  0.49382716F,  0.30864197F,  0.49382716F,  0.30864197F };
 		private static float[] xi3 = new float[]
-		{0F, (float)0.33333334,  (float)0.47014207,  (float)0.05971587,
+		{0F, 0.33333334F,  0.47014207F,  0.05971587F,
  
- (float)0.47014207,  (float)0.10128651,  (float)0.797427,
- (float)0.10128651 };
+ 0.47014207F,  0.10128651F,  0.797427F,
+ 0.10128651F };
 		private static float[] yi3 = new float[]
-		{0F, (float)0.33333334,  (float)0.47014207,  (float)0.47014207,  (float)0.05971587,  (float)0.10128651,  (float)0.10128651,  (float)0.797427 };
+		{0F, 0.33333334F,  0.47014207F,  0.47014207F,  0.05971587F,  0.10128651F,  0.10128651F,  0.797427F };
 		private static float[] w3 = new float[]
-		{0F, (float)0.1125,  (float)0.066197075,  (float)0.066197075,  (float)0.066197075,  (float)0.06296959,  (float)0.06296959,
- (float)0.06296959 };
+		{0F, 0.1125F,  0.066197075F,  0.066197075F,  0.066197075F,  0.06296959F,  0.06296959F,
+ 0.06296959F };
 
 		private static double[]     ptt = new double[17];
 		private static double[]     pdd = new double[17];
