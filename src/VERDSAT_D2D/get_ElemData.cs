@@ -171,7 +171,7 @@ namespace VERDSAT_D2D
                 g_liq = emat[imtype, 13] * su_r;
                 // Residual modulus and residual strength are both floored, which keeps later
                 // divisions and the liquefied branch away from zero stiffness.
-                if (g_liq < pa / Convert.ToDouble(gkmin)) g_liq = pa / gkmin;
+                if (g_liq < pa / (double)gkmin) g_liq = pa / gkmin;
                 if (su_r < pa / 1000.0) su_r = pa / 1000.0;
                 su_liq = su_r;
             }
@@ -555,7 +555,7 @@ namespace VERDSAT_D2D
                 //strain-space hardening (if K-zero currently follows previous cycle)
                 rr = 1 - 1 / (gam_h - Math.Abs(strn0)) * Math.Abs(gamnew - strn0);
                 if (ppr[iel] > 0.95) rr = 1.0 - 1.0 / gam_h * Math.Abs(gamnew - strn0);
-                if (g_h < pa / Convert.ToDouble(gkmin)) g_h = pa / gkmin;
+                if (g_h < pa / (double)gkmin) g_h = pa / gkmin;
                 if ((tau1 > 0 && strn0 < 0) || (tau1 < 0 && strn0 > 0))
                     rr = 1 - 1 / (gam_h + Math.Abs(strn0)) * Math.Abs(gamnew - strn0);
                 gmod = g_h / rr / rr;

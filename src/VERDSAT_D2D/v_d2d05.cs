@@ -63,14 +63,14 @@ namespace VERDSAT_D2D
                         pelem2 = new double[9];
         private double[] deps = new double[16];
 
-        private get_ElemData[] elem_data = new get_ElemData[32001];
+        private get_ElemData[] elem_data = new get_ElemData[nemax + 1];
 
         private int nitin, nbnde;
 
         private ushort nvbndxy, nnet0;
         private double time1;
-        private int[] ivbndxy = new int[1001];
-        private double[] dx_vbndxy = new double[1001];
+        private int[] ivbndxy = new int[vbnmax + 1];
+        private double[] dx_vbndxy = new double[vbnmax + 1];
         private double[] pload0 = new double[ixmax + 1],
                         dashpot = new double[ixmax + 1];
         private double[] ak0 = new double[maxak + 1];
