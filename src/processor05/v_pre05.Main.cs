@@ -317,11 +317,7 @@ namespace processor05
         private bool staticRunNew = true;
         private int[] i_npre = new int[99];
         private bool dyn_AdvOptions;
-        /// <summary>
-        /// 60401 is ixmax+1 written as a literal number. If ndmax changes, this size does not
-        /// follow it.
-        /// </summary>
-        private double[,] model_var = new double[60401, 8];
+        private double[,] model_var = new double[ixmax + 1, 8];
 
 		/// <summary>
 		/// Runs on a single-threaded apartment, which Windows Forms and its common dialogs (file,
