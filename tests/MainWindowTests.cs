@@ -162,8 +162,8 @@ namespace Tests
             var pl = new double[1001, 5];
             int nl = 0;
             // 10 on the top, from (0,2) to (1,2), then 10 on the right side, from (1,0) to (1,2)
-            Mod0.load(6, 10, 10, 0, new double[] { 0, 0, 1, 0, 0 }, new double[] { 0, 2, 2, 0, 0 }, 2, ico, nodes, ref nl, ref pl);
-            Mod0.load(6, 10, 10, 0, new double[] { 0, 1, 1, 0, 0 }, new double[] { 0, 0, 2, 0, 0 }, 2, ico, nodes, ref nl, ref pl);
+            MeshRoutines.load(6, 10, 10, 0, new double[] { 0, 0, 1, 0, 0 }, new double[] { 0, 2, 2, 0, 0 }, 2, ico, nodes, ref nl, ref pl);
+            MeshRoutines.load(6, 10, 10, 0, new double[] { 0, 1, 1, 0, 0 }, new double[] { 0, 0, 2, 0, 0 }, 2, ico, nodes, ref nl, ref pl);
 
             var load = new System.Collections.Generic.Dictionary<int, double[]>();
             for (int i = 1; i <= nl; i++) load[(int)pl[i, 1]] = new[] { pl[i, 2], pl[i, 4] };
@@ -214,7 +214,7 @@ namespace Tests
         {
             // a vertical line, x = 1, crosses a line of slope 1 at (1, 1)
             int index = 0;
-            Mod0.lineint(ref index, out double x0, out double y0, new double[] { 0, 1, 1, 0, 3 }, new double[] { 0, 0, 4, 0, 3 });
+            MeshRoutines.lineint(ref index, out double x0, out double y0, new double[] { 0, 1, 1, 0, 3 }, new double[] { 0, 0, 4, 0, 3 });
             Assert.NotEqual(1, index);
             Assert.Equal(1.0, x0, 9);
             Assert.Equal(1.0, y0, 9);
@@ -224,7 +224,7 @@ namespace Tests
             var pp = new double[3];
             var watbl = new double[101, 3];
             watbl[0, 1] = -1; watbl[0, 2] = 3; watbl[1, 1] = 1; watbl[1, 2] = 3; watbl[2, 1] = 2; watbl[2, 2] = 0;
-            Mod0.pwp(2, 2, 10, watbl, ref pp, (int[,])Get(w, "ico"), (double[,])Get(w, "nodes"));
+            MeshRoutines.pwp(2, 2, 10, watbl, ref pp, (int[,])Get(w, "ico"), (double[,])Get(w, "nodes"));
             Assert.Equal(25.0, pp[1], 9);
             Assert.Equal(15.0, pp[2], 9);
         }

@@ -971,7 +971,7 @@ namespace processor05
 							"VERSAT-2D Warning", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						return;
 					}
-					Mod0.pwp(ne, nwatbl, unitww, watbl, ref pp, ico, nodes);
+					MeshRoutines.pwp(ne, nwatbl, unitww, watbl, ref pp, ico, nodes);
 				}
 				else
 				{

@@ -318,7 +318,7 @@ namespace processor05
                             model_Save(k);
                         }
                         bool yes = false;
-                        Mod0.genmsh(elem_1, elem_2, ref ne, ref nnodes, mat_no, xblk, yblk,  ref ico, ref imat, ref nodes, ref yes);
+                        MeshRoutines.genmsh(elem_1, elem_2, ref ne, ref nnodes, mat_no, xblk, yblk,  ref ico, ref imat, ref nodes, ref yes);
                         // genmsh reports through yes when the four corners were not clicked
                         // anti-clockwise.
                         if(yes) MessageBox.Show("Nodes are not entered anti-clockwise. Try again!");
@@ -439,7 +439,7 @@ namespace processor05
                                         nodes[k, 1] = 10 * nodes[k, 1]; nodes[k, 2] = 10 * nodes[k, 2];
                                     }
                                     xblk[1] = 10 * xblk[1]; yblk[1] = 10 * yblk[1]; xblk[2] = 10 * xblk[2]; yblk[2] = 10 * yblk[2];
-                                    Mod0.nodeadj(ref ne, ref nnodes, ref ico, ref nodes, xblk, yblk);
+                                    MeshRoutines.nodeadj(ref ne, ref nnodes, ref ico, ref nodes, xblk, yblk);
                                     for (int k = 1; k <= nnodes; k++)
                                     {
                                         nodes[k, 1] = 0.1 * nodes[k, 1]; nodes[k, 2] = 0.1 * nodes[k, 2];
@@ -447,7 +447,7 @@ namespace processor05
                                 }
                                 else
                                 {
-                                    Mod0.nodeadj(ref ne, ref nnodes, ref ico, ref nodes, xblk, yblk);
+                                    MeshRoutines.nodeadj(ref ne, ref nnodes, ref ico, ref nodes, xblk, yblk);
                                 }
                             }
                             catch { MessageBox.Show("Too many nodes or elements created, action aborted! Undo to restore the model!"); nnodes = 0; ne = 0; }
@@ -480,7 +480,7 @@ namespace processor05
                             g.DrawLine(pen_black, p0[4], p0[1]);
                             if (drawop1 == 6)
                             {
-                                Mod0.cutelem(nnodes, ref nodes, xblk, yblk);
+                                MeshRoutines.cutelem(nnodes, ref nodes, xblk, yblk);
                             }
                             else
                                 if (drawop1 == 7)
@@ -505,7 +505,7 @@ namespace processor05
                                     // mat_no keeps this value after the tool ends and is later
                                     // passed as jk to beamelem.
                                     mat_no = int.Parse(string1);
-                                    Mod0.assignmat(drawop1, ne, mat_no, ico, pwp0, xblk, yblk, nodes,ref imat, ref pp);
+                                    MeshRoutines.assignmat(drawop1, ne, mat_no, ico, pwp0, xblk, yblk, nodes,ref imat, ref pp);
                                     //Ou: imat
                                 }
                                 else
@@ -524,7 +524,7 @@ namespace processor05
                                             // mat_no passed here is left over from the last
                                             // material or other numeric entry.
                                             pwp0 = double.Parse(string1);
-                                            Mod0.assignmat(drawop1, ne, mat_no, ico, pwp0, xblk, yblk, nodes, ref imat, ref pp);
+                                            MeshRoutines.assignmat(drawop1, ne, mat_no, ico, pwp0, xblk, yblk, nodes, ref imat, ref pp);
                                         }
                                         catch { MessageBox.Show("Input number error!"); points = 0; return; }
                                     }
@@ -561,7 +561,7 @@ namespace processor05
                             try
                             {
                                 mat_no = int.Parse(string1);
-                                Mod0.bound(nnodes, mat_no, nodes, xblk, yblk, ne, ico, ref ix, ref iy,ref ixy);
+                                MeshRoutines.bound(nnodes, mat_no, nodes, xblk, yblk, ne, ico, ref ix, ref iy,ref ixy);
                             }
                             catch { MessageBox.Show("Input number error!"); }
                             points = 0; drawop1 = 0;
@@ -606,7 +606,7 @@ namespace processor05
                                     string1 = frmTextInp.txtin;
                                 }
                                 a = double.Parse(string1);
-                                Mod0.linemove(nnodes, mat_no, a, xblk, yblk, ref nodes);
+                                MeshRoutines.linemove(nnodes, mat_no, a, xblk, yblk, ref nodes);
                             }
                             catch { MessageBox.Show("Input number error!"); }
                             points = 0; drawop1 = 0;
@@ -643,7 +643,7 @@ namespace processor05
                             try
                             {
                                 mat_no = int.Parse(string1);
-                                Mod0.beamelem(mat_no, ref ne, nnodes, jk, xblk, yblk, nodes,ref ico, ref imat, ref ietype,ref ixy,ref nvar);
+                                MeshRoutines.beamelem(mat_no, ref ne, nnodes, jk, xblk, yblk, nodes,ref ico, ref imat, ref ietype,ref ixy,ref nvar);
                             }
                             catch { MessageBox.Show("Input number error!"); }
                             points = 0; drawop1 = 0;
@@ -700,7 +700,7 @@ namespace processor05
                                     if (i_run != 0) Get_i_runData();
                                 }
 
-                                Mod0.load(nnodes, a, c, b, xblk, yblk, ne, ico, nodes, ref nl, ref pl);
+                                MeshRoutines.load(nnodes, a, c, b, xblk, yblk, ne, ico, nodes, ref nl, ref pl);
                                 //nl and pl are updated
 
                                 // Sort the nodal loads according to different analysis step IStep.

@@ -2,9 +2,9 @@ using System;
 
 namespace processor05
 {
-	public class Mod0
+	public class MeshRoutines
 	{
-		public Mod0()
+		public MeshRoutines()
 		{
 		}
 
@@ -173,9 +173,9 @@ namespace processor05
 				x0 = (b12 * c34 - b34 * c12) / (a12 * b34 - a34 * b12);
 				y0 = (c12 * a34 - c34 * a12) / (a12 * b34 - a34 * b12);
 
-				d13 = Mod0.d(x0, y0, xblk[3], yblk[3]);
-				d14 = Mod0.d(x0, y0, xblk[4], yblk[4]);
-				d34 = Mod0.d(xblk[4], yblk[4], xblk[3], yblk[3]);
+				d13 = MeshRoutines.d(x0, y0, xblk[3], yblk[3]);
+				d14 = MeshRoutines.d(x0, y0, xblk[4], yblk[4]);
+				d34 = MeshRoutines.d(xblk[4], yblk[4], xblk[3], yblk[3]);
 
 				// Within tol 0.01, index 1 means the crossing lies off either segment, -1 means it
 				// is at point 3, -2 at point 4, and 0 means it is strictly inside. The later 1-2
@@ -195,9 +195,9 @@ namespace processor05
 					index = -2;
 				}
 
-				d13 = Mod0.d(x0, y0, xblk[1], yblk[1]);
-				d14 = Mod0.d(x0, y0, xblk[2], yblk[2]);
-				d34 = Mod0.d(xblk[2], yblk[2], xblk[1], yblk[1]);
+				d13 = MeshRoutines.d(x0, y0, xblk[1], yblk[1]);
+				d14 = MeshRoutines.d(x0, y0, xblk[2], yblk[2]);
+				d34 = MeshRoutines.d(xblk[2], yblk[2], xblk[1], yblk[1]);
 
 				if (d13 + d14 - d34 > tol)
 				{
@@ -713,9 +713,9 @@ namespace processor05
 						x0 = (y34 * e12 - x12 * d34) / (x34 * x12 - y12 * y34);
 						y0 = (d34 * y12 - e12 * x34) / (x34 * x12 - y12 * y34);
 
-						dax = Mod0.d(x0, y0, xblk[m], yblk[m]);
-						daw = Mod0.d(x0, y0, xblk[n], yblk[n]);
-						dh = Mod0.d(xblk[n], yblk[n], xblk[m], yblk[m]);
+						dax = MeshRoutines.d(x0, y0, xblk[m], yblk[m]);
+						daw = MeshRoutines.d(x0, y0, xblk[n], yblk[n]);
+						dh = MeshRoutines.d(xblk[n], yblk[n], xblk[m], yblk[m]);
 
 						// A point counts as lying on a block edge when the detour through it
 						// exceeds the edge length by less than 0.01. This is an absolute length,
@@ -729,9 +729,9 @@ namespace processor05
 					}
 				}
 
-				dax = Mod0.d(xwk[1], ywk[1], nodes[node, 1], nodes[node, 2]);
-				daw = Mod0.d(xwk[2], ywk[2], nodes[node, 1], nodes[node, 2]);
-				dh = Mod0.d(xwk[2], ywk[2], xwk[1], ywk[1]);
+				dax = MeshRoutines.d(xwk[1], ywk[1], nodes[node, 1], nodes[node, 2]);
+				daw = MeshRoutines.d(xwk[2], ywk[2], nodes[node, 1], nodes[node, 2]);
+				dh = MeshRoutines.d(xwk[2], ywk[2], xwk[1], ywk[1]);
 
 				// A node sitting on the outline itself is kept. Only nodes strictly between the
 				// two crossings on their vertical line are marked 0 in column 0.
@@ -805,9 +805,9 @@ namespace processor05
 						x0 = (y34 * e12 - x12 * d34) / (x34 * x12 - y12 * y34);
 						y0 = (d34 * y12 - e12 * x34) / (x34 * x12 - y12 * y34);
 
-						dha = Mod0.d(x0, y0, xblk[m], yblk[m]);
-						dhw = Mod0.d(x0, y0, xblk[n], yblk[n]);
-						dh = Mod0.d(xblk[n], yblk[n], xblk[m], yblk[m]);
+						dha = MeshRoutines.d(x0, y0, xblk[m], yblk[m]);
+						dhw = MeshRoutines.d(x0, y0, xblk[n], yblk[n]);
+						dh = MeshRoutines.d(xblk[n], yblk[n], xblk[m], yblk[m]);
 
 						if (dha + dhw - dh < smallarea)
 						{
@@ -818,9 +818,9 @@ namespace processor05
 					}
 				}
 
-				dha = Mod0.d(xwk[1], ywk[1], xc, yc);
-				dhw = Mod0.d(xwk[2], ywk[2], xc, yc);
-				dh = Mod0.d(xwk[2], ywk[2], xwk[1], ywk[1]);
+				dha = MeshRoutines.d(xwk[1], ywk[1], xc, yc);
+				dhw = MeshRoutines.d(xwk[2], ywk[2], xc, yc);
+				dh = MeshRoutines.d(xwk[2], ywk[2], xwk[1], ywk[1]);
 
 				if (dha < smallarea || dhw < smallarea) ndx = -1;
 
