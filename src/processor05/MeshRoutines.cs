@@ -27,7 +27,7 @@ namespace processor05
 				xx[i] = nodes[ncode, j] + disp[ncode, j];
 				element_cent2 += xx[i];
 			}
-			element_cent2 = element_cent2 / ((double)ico[iel, 0]);
+			element_cent2 = element_cent2 / ico[iel, 0];
 
 			return element_cent2;
 		}
@@ -757,7 +757,7 @@ namespace processor05
 				xx[i] = nodes[ico[iel, i], j];
 				element_centre += xx[i];
 			}
-			element_centre = element_centre / ((double)ico[iel, 0]);
+			element_centre = element_centre / ico[iel, 0];
 
 			return element_centre;
 		}

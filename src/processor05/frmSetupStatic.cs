@@ -855,10 +855,10 @@ namespace processor05
 
                     // el_lay and nadd must already be sized beyond the row count, or this throws
                     // and shows the input error.
-                    this.el_lay[nlay] = Double.Parse(Convert.ToString(iRow.Cells["elev"].Value).ToString());
+                    this.el_lay[nlay] = Double.Parse(Convert.ToString(iRow.Cells["elev"].Value));
                     // An empty cell converts to an empty string, fails to parse, and aborts the
                     // whole apply.
-                    this.nadd[nlay] = Int32.Parse(Convert.ToString(iRow.Cells[2].Value).ToString());
+                    this.nadd[nlay] = Int32.Parse(Convert.ToString(iRow.Cells[2].Value));
                 }
 
 
@@ -873,10 +873,10 @@ namespace processor05
 
                     // The node number is kept as a double in column 1 of pl; columns 2 to 4 take
                     // Fx, Mxy and Fy in grid order.
-                    this.pl[nl, 1] = Double.Parse(Convert.ToString(iRow.Cells["node"].Value).ToString());
+                    this.pl[nl, 1] = Double.Parse(Convert.ToString(iRow.Cells["node"].Value));
                     for (int i = 2; i <= 4; i++)
                     {
-                        this.pl[nl, i] = Double.Parse(Convert.ToString(iRow.Cells[i].Value).ToString());
+                        this.pl[nl, i] = Double.Parse(Convert.ToString(iRow.Cells[i].Value));
                     }
                 }
 
@@ -891,8 +891,8 @@ namespace processor05
 
                     // Column 1 of watbl holds X and column 2 holds Y, read by index and by name
                     // respectively.
-                    this.watbl[nwatbl, 1] = Double.Parse(Convert.ToString(iRow.Cells[1].Value).ToString());
-                    this.watbl[nwatbl, 2] = Double.Parse(Convert.ToString(iRow.Cells["ycoor"].Value).ToString());
+                    this.watbl[nwatbl, 1] = Double.Parse(Convert.ToString(iRow.Cells[1].Value));
+                    this.watbl[nwatbl, 2] = Double.Parse(Convert.ToString(iRow.Cells["ycoor"].Value));
                 }
 
 				this.DialogResult=DialogResult.OK;

@@ -765,8 +765,8 @@ namespace processor05
 				{
 				order2=this.element_centre(i3,1);
 				order22=this.element_centre(i3,2);
-				i=(int)this.rel(order1,order2);
-				j=(int)this.rel(order11,order22);
+				i=this.rel(order1,order2);
+				j=this.rel(order11,order22);
 				// For elements whose centres rel reports as equal in x and y, every one but the
 				// highest numbered is marked deleted.
 				if(i==0 && j==0 && i2<i3) { ico[i2,6]=0; }

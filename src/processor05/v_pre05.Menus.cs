@@ -501,7 +501,7 @@ namespace processor05
 							}
 						}
 
-						nodes[ic, 0] = (double)ic;
+						nodes[ic, 0] = ic;
 						nodes[ic, 1] = (double)frmNodes1.table1.Rows[i - 1][2];
 						nodes[ic, 2] = (double)frmNodes1.table1.Rows[i - 1][3];
 					}
