@@ -4,7 +4,6 @@ using System.IO;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using static System.Array;
 
 namespace processor05
 {
